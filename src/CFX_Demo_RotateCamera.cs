@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CFX_Demo_RotateCamera : MonoBehaviour
+{
+	/// <summary>
+	/// Static, so one flag pauses or resumes every rotating instance at once.
+	/// </summary>
+	public static bool rotating = true;
+
+	public Transform rotationCenter;
+	public float     speed = 30;
+
+	void Update ()
+	{
+		// Degrees per second; rotationCenter must be assigned.
+		if (rotating) transform.RotateAround(rotationCenter.position, Vector3.up, speed*Time.deltaTime);
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+public class TrackSegmentArgs : EventArgs {
+    public TrackSegmentArgs(TrackSegment segment) {
+        Segment = segment;
+    }
+
+    public TrackSegment Segment { get; private set; }
+}
