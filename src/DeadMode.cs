@@ -123,7 +123,7 @@ public class DeadMode : PlayerMode
         this.PlayerController.SetMode(PlayerModeType.Riding);
         PlayerFlags.CanCollide = false;
         yield return new WaitForSeconds(3.0f);
-        yield return this.StartCoroutine(this.powerUpTurbo.Land());
+        yield return this.StartCoroutine(this.powerUpTurbo.Land(true));
         this.trackManager.FloorGenerator.RemoveFloorTypeLock(this.powerUpTurbo);
         this.powerUpTurbo.Release(true);
         this.trackManager.FloorGenerator.UnlockPool(PoolType.Obstacle);

@@ -66,7 +66,7 @@ public class MainCamera : MonoBehaviour
         Camera = GetComponent<Camera>();
         Transform = transform;
         Transform.position = defaultPosition;
-        Radius = new Vector2(Camera.orthographicSize, Camera.orthographicSize * Camera.aspect);
+        Radius = new Vector2(Camera.orthographicSize * Camera.aspect, Camera.orthographicSize);
         lateUpdaters = new List<System.Collections.IEnumerator>();
     }
 

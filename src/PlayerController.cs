@@ -823,10 +823,12 @@ public class PlayerController : MonoBehaviour
 
     public void ToggleExhaust()
     {
+        ExhaustTransform.gameObject.SetActive(!ExhaustTransform.gameObject.activeSelf);
     }
 
     public void ToggleHeadlights()
     {
+        HeadlightTransform.gameObject.SetActive(!HeadlightTransform.gameObject.activeSelf);
     }
 
     private bool TouchCollectible()

@@ -375,6 +375,7 @@ public abstract class PlayerMode : MonoBehaviour
 
     public void RaiseOnPlayerDies()
     {
+        if (OnPlayerDies != null) OnPlayerDies();
     }
 
     public void RaisePostPlayerDies()

@@ -65,7 +65,7 @@ public class TextTarget : FloorEntity
 	{
 		base.Start();
 		screenText = MasterSceneController.Instance.GUIData.ScreenText;
-		animator = null;
+		animator = GetComponentInChildren<Animator>();
 		spriteRenderer = animator.GetComponent<SpriteRenderer>();
 		chassis = MasterSceneController.Instance.Chassis;
 	}

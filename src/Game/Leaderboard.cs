@@ -27,12 +27,15 @@ namespace Game
 
 		public void Initialize()
 		{
+			this.leaderboard = Social.CreateLeaderboard();
+			this.leaderboard.id = this.Id;
+			this.leaderboard.LoadScores(new Action<bool>(this.OnScoresLoaded));
 		}
 
 		public bool IsHighScore(int score)
 		{
-			// Always false.
-			return false;
+			// With no score of the local user's yet, any score is a record.
+			return this.leaderboard.localUserScore == null || score > this.leaderboard.localUserScore.value;
 		}
 
 		public void ReportScore(int score)
@@ -46,6 +49,11 @@ namespace Game
 			if (!success)
 			{
 				Debug.Log("Could not report score.");
+			}
+			else
+			{
+				// Reloads the board so the next IsHighScore sees this score.
+				this.leaderboard.LoadScores(new Action<bool>(this.OnScoresLoaded));
 			}
 		}
 

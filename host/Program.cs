@@ -1,0 +1,96 @@
+// The start of the game without the engine: loads the first scene, runs the frame loop and feeds it the device input
+// read from standard input, one command a line:
+//   wait N                 advance N seconds at 60 frames a second
+//   touch left|right       a finger held on that half of the screen
+//   release                the finger lifted
+//   click <GameObject>     mouse (and finger) down over that object's collider for a frame, then up
+//   key <button>           a named button down for one frame
+//   show                   the current scene, the player's mode, distance and souls, balances and the visible texts
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+	public static void Main()
+	{
+		Engine.Reset();
+		Scenes.Register();
+		SceneType.Loading.Load();
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			string argument = words.Length > 1 ? words[1] : "";
+			Console.WriteLine("> " + line.Trim());
+			switch (words[0])
+			{
+				case "wait": Engine.Advance(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+				case "touch": Press(new Vector3(Screen.width * (argument == "left" ? 0.25f : 0.75f), Screen.height * 0.5f, 0f)); break;
+				case "release": Release(); break;
+				case "click": Click(argument); break;
+				case "key":
+					Input.SetButton(argument, true);
+					Engine.Step();
+					Input.SetButton(argument, false);
+					break;
+				case "show": Show(); break;
+				case "dbg": foreach (FloorSegment f in Object.FindObjectsOfType<FloorSegment>()) if (f.gameObject.activeInHierarchy) Console.WriteLine("piece " + f.name + " " + f.transform.position + " left " + f.LeftBound + " right " + f.RightBound); Console.WriteLine("chassis " + MasterSceneController.Instance.Chassis.Transform.position + " radius " + MasterSceneController.Instance.MainCamera.Radius + " cam " + MasterSceneController.Instance.MainCamera.Transform.position); foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.enabled && c.gameObject.activeInHierarchy && c.bounds.Intersects(new Bounds(MasterSceneController.Instance.Chassis.Transform.position, new Vector3(400,300,1000)))) Console.WriteLine("near: " + c.name + " " + c.bounds.center); break;
+				default: Console.WriteLine("Unknown command: " + words[0]); break;
+			}
+		}
+	}
+
+	private static Vector3 finger;
+
+	// On a device the first finger also moves the mouse and holds its button.
+	private static void Press(Vector3 position)
+	{
+		finger = position;
+		Input.SetMousePosition(position);
+		Input.SetMouseButton(0, true);
+		Input.SetTouches(new Touch(0, position, TouchPhase.Began));
+		Engine.Step();
+	}
+
+	private static void Release()
+	{
+		Input.SetMouseButton(0, false);
+		Input.SetTouches(new Touch(0, finger, TouchPhase.Ended));
+		Engine.Step();
+	}
+
+	private static void Click(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		Collider collider = target != null ? target.GetComponent<Collider>() : null;
+		if (collider == null)
+		{
+			Console.WriteLine("Nothing to click named " + name);
+			return;
+		}
+		Press(Scenes.CameraOf(target).WorldToScreenPoint(collider.bounds.center));
+		Release();
+	}
+
+	private static void Show()
+	{
+		Console.WriteLine("scene: " + (SceneManager.Instance != null ? SceneManager.Instance.CurrentScene.ToString() : Application.loadedLevelName)
+			+ ", active: " + string.Join(", ", Object.FindObjectsOfType<SceneController>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name)));
+		MasterSceneController master = MasterSceneController.Instance;
+		if (master != null && master.gameObject.activeInHierarchy)
+			Console.WriteLine("player: " + master.PlayerController.GetCurrentMode() + ", distance " + master.Chassis.TravelledDistance
+				+ ", souls " + master.PlayerController.SoulsCollected + ", speed " + (int)master.PlayerController.CurrentSpeed
+				+ ", height " + (int)master.Chassis.Transform.position.y + ", zone " + master.TrackManager.CurrentZone);
+		Console.WriteLine("balance: " + LocalStoreInfo.CurrencyBalance + " souls; " + string.Join(", ",
+			LocalStoreInfo.GoodsBalances.Select(pair => pair.Key + " " + pair.Value)));
+		foreach (TextMesh text in Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.activeInHierarchy && t.text != ""))
+			Console.WriteLine("text " + text.name + ": " + text.text);
+		foreach (GUIText text in Object.FindObjectsOfType<GUIText>().Where(t => t.enabled && t.gameObject.activeInHierarchy && t.text != ""))
+			Console.WriteLine("text " + text.name + ": " + text.text);
+	}
+}

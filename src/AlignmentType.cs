@@ -1,0 +1,7 @@
+public enum AlignmentType
+{
+	XTranslation,
+	YTranslation,
+	XScale,
+	YScale
+}

@@ -1,0 +1,5 @@
+public enum AudioSourcePoolType
+{
+	Music,
+	Effects
+}

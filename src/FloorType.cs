@@ -1,0 +1,7 @@
+public enum FloorType
+{
+	Straight,
+	Fall,
+	TransitionEnd,
+	Custom
+}

@@ -1,0 +1,8 @@
+// Namespaces that some files import; nothing they use lives in them.
+namespace LibExtensions
+{
+}
+
+namespace PriveLix
+{
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Each name is the PlayerPrefs key.
+/// </summary>
+public enum PlayerPreference
+{
+	SkinItemId,
+	ShowTutorial,
+	SwappedControls,
+	MusicVolume,
+	EffectsVolume
+}

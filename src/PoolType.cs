@@ -1,0 +1,7 @@
+public enum PoolType
+{
+	Obstacle,
+	Powerup,
+	SoulCluster,
+	Decoration
+}

@@ -1,0 +1,8 @@
+public enum SpriteAnimationType
+{
+	None,
+	Laughing,
+	Dying,
+	Falling,
+	Impact
+}

@@ -1,0 +1,24 @@
+public enum TrackSegmentTag
+{
+	Starter,
+	Transition,
+	TutorialStarter,
+	TutorialJump,
+	TutorialLongJump,
+	TutorialDoubleJump,
+	TutorialGrapple,
+	TutorialWrecking,
+	CityGroundLevel,
+	CityGroundLevelCrossroads,
+	CityGroundLevelBasement,
+	CityAscendingBuildingInterior,
+	CityAscendingBuildingTop,
+	CityBuildingInterior,
+	CityBuildingTop,
+	CityDescendingBuilding,
+	CityUndergroundStart,
+	CityUndergroundTunnel,
+	CityUndergroundEnd,
+	PierSegment,
+	Hell
+}

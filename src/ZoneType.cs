@@ -1,0 +1,6 @@
+public enum ZoneType
+{
+	CityTop,
+	Underground,
+	Hell
+}
