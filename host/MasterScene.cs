@@ -7,7 +7,7 @@ using static SceneBuilding;
 
 public static partial class Scenes
 {
-	private const int GroundLayer = 8, BikeLayer = 9;
+	private const int GroundLayer = 8, BikeLayer = 9, MagnetLayer = 10, SoulLayer = 11;
 	private static readonly ZoneType[] Zones = { ZoneType.CityTop, ZoneType.Underground, ZoneType.Hell };
 
 	private static void BuildMaster()
@@ -84,12 +84,13 @@ public static partial class Scenes
 		FloorGenerator generator = track.Add<FloorGenerator>();
 		TrackElement warpLock = Obj("Warp Lock", track.transform).Add<TrackElement>().Set("allowedZones", Zones).Set("addToPool", false);
 		GameObject soul = Obj("Soul", prefabs).Art(30f, 30f);
+		soul.layer = SoulLayer;
 		soul.Add<SphereCollider>().isTrigger = true;
 		soul.GetComponent<SphereCollider>().radius = 20f;
 		soul.Add<Soul>();
-		trackManager.Set("soulPool", new SoulPool().Set("prefab", soul.GetComponent<Soul>()).Set("root", Obj("Souls", root.transform).transform).Set("tally", 60))
+		trackManager.Set("soulPool", new SoulPool().Set("prefab", soul.GetComponent<Soul>()).Set("root", Obj("Souls", root.transform, -100000f).transform).Set("tally", 60))
 			.Set("activeZones", Zones).Set("floorGenerator", generator);
-		generator.Set("iterationsPerZone", 12).Set("tutorialSequence", Asset<ScriptedSequence>("Tutorial").Set("segments", new[]
+		generator.Set("iterationsPerZone", 16).Set("tutorialSequence", Asset<ScriptedSequence>("Tutorial").Set("segments", new[]
 		{
 			Scripted(FloorType.Straight, FloorType.Straight, PoolType.SoulCluster),
 			Scripted(FloorType.Straight, FloorType.Straight, PoolType.Decoration),
@@ -108,7 +109,7 @@ public static partial class Scenes
 			.Set("dummyTrackElement", warpLock).Set("warp", warp);
 
 		BuildFloor(root.transform);
-		PowerUpTurbo reviveTurbo = BuildEntities(root.transform, prefabs, hud, gui);
+		PowerUpTurbo reviveTurbo = BuildEntities(root.transform, prefabs);
 		deadMode.Set("gameOverMenu", gameOver).Set("powerUpTurbo", reviveTurbo).Set("reviveItem", assets.Revive);
 		BuildZoneEntities(root.transform);
 	}
@@ -175,10 +176,7 @@ public static partial class Scenes
 			setup.Add<ParallaxSetup>().Set("type", zone).Set("background", background);
 		}
 	}
-}
 
-public static partial class Scenes
-{
 	private static GameObject Touchable(string name, Transform parent, float x, float y, float width, float height, float z = 90f)
 	{
 		return Obj(name, parent, x, y, z).Sprite(width, height).Box(width, height, false, 20f).Tagged(Tag.Touchable);
@@ -199,6 +197,8 @@ public static partial class Scenes
 	{
 		Transform hud = guiCamera.transform;
 		GUIText souls = Obj("Souls HUD", hud, -460f, 280f, 100f).Add<GUIText>();
+		souls.fontSize = 32;
+		souls.gameObject.Add<FontSizeAdjuster>();
 		SpriteRenderer soulsIcon = Obj("Souls Icon", hud, -520f, 280f, 100f).Sprite(40f, 40f).GetComponent<SpriteRenderer>();
 		NightVision nightVision = Obj("Night Vision", hud, 0f, 0f, 150f).Art(1136f, 640f).Add<NightVision>();
 
@@ -211,9 +211,11 @@ public static partial class Scenes
 			digits[i] = digit.Add<OdometerDigit>();
 		}
 		Odometer odometer = odometerObject.Add<Odometer>().Set("digits", digits);
+		odometerObject.Add<AspectRatioScaler>();
 
 		GameObject pauseMenu = Obj("Pause Menu", hud, 0f, 0f, 80f).Inactive();
 		PauseButton pause = Touchable("Pause", hud, 510f, 270f, 80f, 80f).Add<PauseButton>().Set("pauseMenu", pauseMenu);
+		pause.gameObject.Add<ViewportPositionAdjuster>().Set("camera", guiCamera).Set("viewportPosition", new Vector3(0.95f, 0.92f, 0f));
 		Button("Resume", pauseMenu.transform, 0f, 100f, ButtonType.Resume);
 		Button("Restart", pauseMenu.transform, 0f, 0f, ButtonType.Ride);
 		Button("Quit", pauseMenu.transform, 0f, -100f, ButtonType.Menu);
@@ -235,7 +237,7 @@ public static partial class Scenes
 			.Set("rideAgain", rideAgain.GetComponent<SpriteRenderer>());
 
 		ReviveButton revive = Touchable("Revive", hud, 300f, 0f, 160f, 160f).Inactive().Add<ReviveButton>().Set("reviveItem", assets.Revive);
-		MultiplierButton multiplier = Touchable("Multiplier", hud, 500f, 120f, 100f, 100f).Add<MultiplierButton>()
+		MultiplierButton multiplier = Touchable("Soul Multiplier", hud, 500f, 120f, 100f, 100f).Add<MultiplierButton>()
 			.Set("multiplier", assets.Multiplier).Set("ratio", 2);
 		SkipDistanceButton skip = Touchable("Skip Distance", hud, 500f, 0f, 100f, 100f).Add<SkipDistanceButton>()
 			.Set("booster", assets.Booster).Set("distance", 500);
@@ -290,6 +292,7 @@ public static partial class Scenes
 				System.Action<Transform> fill = null;
 				if (i == 0 || i == 3) fill = piece => Hook(piece, zone);
 				if (i == 1) fill = piece => Obj("Speed Marker", piece, -1000f, 100f).Add<SpeedTarget>().Set("speed", 1000f).Set("acceleration", 1f);
+				if (i == 2) fill = Scenery;
 				Piece<FloorSegment>(zone + " Straight " + i, floor, zone, FloorType.Straight, 2560f, "Ground", fill);
 			}
 			Piece<RightEdge>(zone + " Right Edge", floor, zone, FloorType.Straight, 2560f);
@@ -305,11 +308,35 @@ public static partial class Scenes
 			Piece<TransitionMiddle>("Transition Middle " + i, floor, ZoneType.Hell, FloorType.Custom, 2560f);
 	}
 
+	/// <summary>
+	/// Markers and props: a sign that fades in, ground that shakes and falls, a passer-by who runs when the bike passes.
+	/// </summary>
+	private static void Scenery(Transform piece)
+	{
+		GameObject sign = Obj("Sign", piece, -400f, 200f).Art(120f, 80f);
+		Obj("Fade Marker", piece, -1200f, 100f).Add<FadeTarget>().Set("objectToFade", sign.transform).Set("fadeDuration", 1f).Set("fadeTargetOpacity", 1f);
+		GameObject ground = Obj("Crumbling Ground", piece, -1700f, 60f);
+		ground.Add<GroundFall>().Set("blocks", new[] { Obj("Block A", ground.transform).Art(80f, 40f).transform, Obj("Block B", ground.transform, 80f).Art(80f, 40f).transform })
+			.Set("fallSpeed", 0.1f).Set("duration", 0.5f).Set("timeGap", 0.05f).Set("smoothness", 1f).Set("distance", 5f).Set("speed", 0.5f);
+		GameObject person = Obj("Passer-by", piece, -300f, 90f).Art(40f, 80f);
+		Obj("Left Boundary", person.transform, -150f);
+		Obj("Right Boundary", person.transform, 150f);
+		person.Add<Person>().Set("leftBoundary", person.transform.GetChild(0)).Set("rightBoundary", person.transform.GetChild(1)).Set("triggered", true).Set("oneShot", true);
+		Transform props = Obj("Props", piece).Inactive().transform;
+		Transform[] candidates = { Obj("Bush", props).Art(100f, 60f).transform, Obj("Rock", props).Art(80f, 50f).transform };
+		GameObject prop = Obj("Random Prop", piece, -800f, 80f).Art(90f, 60f);
+		prop.Add<RandomSceneElement>().Set("spawnPivot", prop.transform).Set("candidates", candidates).Set("interactible", false);
+		Obj("Lamp", piece, -600f, 250f).Art(30f, 60f).Add<Flicker>();
+		GameObject trigger = Obj("Trigger Marker", piece, -1900f, 100f);
+		trigger.Add<TriggerTarget>().Set("triggerableGameObject", ground);
+		Obj("Person Trigger Marker", piece, -1000f, 100f).Add<TriggerTarget>().Set("triggerableGameObject", person);
+	}
+
 	private static void Hook(Transform piece, ZoneType zone)
 	{
 		GameObject hook = Obj("Hook", piece, -600f, 400f);
 		SphereCollider sphere = hook.Add<SphereCollider>();
-		sphere.radius = 400f;
+		sphere.radius = 600f;
 		sphere.isTrigger = true;
 		hook.Add<HookableZone>().Set("allowedZones", new[] { zone }).Set("zone", sphere)
 			.Set("hookablePoint", Obj("Hook Point", hook.transform).transform).Set("hookableWhileGrounded", true);
@@ -332,7 +359,7 @@ public static partial class Scenes
 	/// <summary>
 	/// Returns the turbo that revives the player, kept out of the pool.
 	/// </summary>
-	private static PowerUpTurbo BuildEntities(Transform root, Transform prefabs, Transform hud, MasterGUIData gui)
+	private static PowerUpTurbo BuildEntities(Transform root, Transform prefabs)
 	{
 		Transform entities = Obj("Entities", root).transform;
 		FloorType straight = FloorType.Straight;
@@ -369,6 +396,7 @@ public static partial class Scenes
 		GameObject meter = Obj("Power Up Meter", prefabs).Art(40f, 200f);
 		meter.Add<PowerUpMeter>().Set("emptyPivot", Obj("Empty", meter.transform).Art(40f, 200f).transform).Set("morphAnimationPrefab", morph);
 		GameObject magnet = Obj("Magnet", prefabs);
+		magnet.layer = MagnetLayer;
 		magnet.Add<SphereCollider>().radius = 300f;
 		magnet.GetComponent<SphereCollider>().isTrigger = true;
 		magnet.Add<Magnet>();
@@ -388,8 +416,9 @@ public static partial class Scenes
 		MakePowerUp<PowerUpTurbo>("Turbo", Zones).Set("flamesPrefab", flames).Set("blurPrefab", blur);
 		MakePowerUp<PowerUpMagnet>("Magnet Power Up", Zones).Set("magnetPrefab", magnet.GetComponent<Magnet>());
 		MakePowerUp<PowerUpDoubleSoul>("Double Soul", Zones);
+		// The revive turbo waits out of sight, awake, as ForceCollect needs it.
 		PowerUp reviveTurbo = MakePowerUp<PowerUpTurbo>("Revive Turbo", Zones).Set("flamesPrefab", flames).Set("blurPrefab", blur).Set("addToPool", false);
-		reviveTurbo.gameObject.SetActive(false);
+		reviveTurbo.transform.position = new Vector3(-20000f, 70f, 0f);
 		return (PowerUpTurbo)reviveTurbo;
 	}
 

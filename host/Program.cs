@@ -39,10 +39,11 @@ public static class Program
 					Input.SetButton(argument, false);
 					break;
 				case "show": Show(); break;
-				case "dbg": foreach (FloorSegment f in Object.FindObjectsOfType<FloorSegment>()) if (f.gameObject.activeInHierarchy) Console.WriteLine("piece " + f.name + " " + f.transform.position + " left " + f.LeftBound + " right " + f.RightBound); Console.WriteLine("chassis " + MasterSceneController.Instance.Chassis.Transform.position + " radius " + MasterSceneController.Instance.MainCamera.Radius + " cam " + MasterSceneController.Instance.MainCamera.Transform.position); foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.enabled && c.gameObject.activeInHierarchy && c.bounds.Intersects(new Bounds(MasterSceneController.Instance.Chassis.Transform.position, new Vector3(400,300,1000)))) Console.WriteLine("near: " + c.name + " " + c.bounds.center); break;
 				default: Console.WriteLine("Unknown command: " + words[0]); break;
 			}
 		}
+		// The engine writes the preferences when the application quits.
+		PlayerPrefs.Save();
 	}
 
 	private static Vector3 finger;
@@ -80,14 +81,20 @@ public static class Program
 	private static void Show()
 	{
 		Console.WriteLine("scene: " + (SceneManager.Instance != null ? SceneManager.Instance.CurrentScene.ToString() : Application.loadedLevelName)
-			+ ", active: " + string.Join(", ", Object.FindObjectsOfType<SceneController>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name)));
+			+ ", active: " + string.Join(", ", Object.FindObjectsOfType<SceneController>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.name))
+			+ ", time x" + Time.timeScale);
 		MasterSceneController master = MasterSceneController.Instance;
 		if (master != null && master.gameObject.activeInHierarchy)
-			Console.WriteLine("player: " + master.PlayerController.GetCurrentMode() + ", distance " + master.Chassis.TravelledDistance
+			Console.WriteLine("player: " + master.PlayerController.GetCurrentMode() + ", clip " + (master.PlayerController.Animation != null ? master.PlayerController.Animation.CurrentClip : "") + ", distance " + master.Chassis.TravelledDistance
 				+ ", souls " + master.PlayerController.SoulsCollected + ", speed " + (int)master.PlayerController.CurrentSpeed
 				+ ", height " + (int)master.Chassis.Transform.position.y + ", zone " + master.TrackManager.CurrentZone);
 		Console.WriteLine("balance: " + LocalStoreInfo.CurrencyBalance + " souls; " + string.Join(", ",
 			LocalStoreInfo.GoodsBalances.Select(pair => pair.Key + " " + pair.Value)));
+		Console.WriteLine("social: " + (Social.localUser.authenticated ? "signed in" : "signed out") + "; scores "
+			+ string.Join(", ", Social.ReportedScores.Select(pair => pair.Key + " " + string.Join("/", pair.Value)))
+			+ "; achievements " + string.Join(", ", Social.ReportedProgress.Keys));
+		Console.WriteLine("buttons: " + string.Join(", ", Object.FindObjectsOfType<Collider>()
+			.Where(c => c.gameObject.activeInHierarchy && (c.GetComponent<Button>() != null || c.GetComponent<Touchable>() != null)).Select(c => c.name)));
 		foreach (TextMesh text in Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.activeInHierarchy && t.text != ""))
 			Console.WriteLine("text " + text.name + ": " + text.text);
 		foreach (GUIText text in Object.FindObjectsOfType<GUIText>().Where(t => t.enabled && t.gameObject.activeInHierarchy && t.text != ""))

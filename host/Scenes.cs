@@ -14,6 +14,9 @@ public static partial class Scenes
 	public static void Register()
 	{
 		viewers.Clear();
+		// The project's layer collision matrix: the magnet's reach feels only souls.
+		for (int layer = 0; layer < 32; layer++)
+			if (layer != SoulLayer) Physics.IgnoreLayerCollision(MagnetLayer, layer);
 		Application.RegisterLevel(SceneType.Loading.GetDescription(), BuildLoading);
 		Application.RegisterLevel(SceneType.Menu.GetDescription(), BuildMenu);
 		Application.RegisterLevel(SceneType.Master.GetDescription(), BuildMaster);
@@ -41,9 +44,7 @@ public static partial class Scenes
 
 	private static GameObject Button(string name, Transform parent, float x, float y, ButtonType type)
 	{
-		GameObject gameObject = Obj(name, parent, x, y, -10f).Sprite(160f, 60f).Box(160f, 60f).Tagged(Tag.Button);
-		gameObject.Add<Button>().Type = type;
-		return gameObject;
+		return Button<Button>(name, parent, x, y, type).gameObject;
 	}
 
 	private static T Button<T>(string name, Transform parent, float x, float y, ButtonType type) where T : Button
@@ -81,7 +82,7 @@ public static partial class Scenes
 			{
 				Asset<GrappleAchievement>("Grapple 10").Set("id", "grapple10").Set("androidId", "CgkI_grapple10").Set("requirement", 10),
 				Asset<ObstacleAchievement>("Wreck 10").Set("id", "wreck10").Set("androidId", "CgkI_wreck10").Set("requirement", 10),
-				Asset<DistanceAchievement>("Ride 1000").Set("id", "ride1000").Set("androidId", "CgkI_ride1000").Set("requirement", 1000),
+				Asset<DistanceAchievement>("Ride 100").Set("id", "ride100").Set("androidId", "CgkI_ride100").Set("requirement", 100),
 			});
 		social.Add<FacebookController>();
 
@@ -166,7 +167,7 @@ public static partial class Scenes
 		for (int i = 0; i < assets.SingleUse.Length; i++)
 		{
 			StoreSingleUseVG good = assets.SingleUse[i];
-			QuantityListItem item = Obj(good.name, goodsItems, 0f, 100f - 100f * i).Add<QuantityListItem>();
+			QuantityListItem item = Obj(good.name + " Item", goodsItems, 0f, 100f - 100f * i).Add<QuantityListItem>();
 			StoreButton buy = Button<StoreButton>(good.name + " Buy", item.transform, 80f, 0f, ButtonType.StoreButton).Set("item", good);
 			item.Set("item", good).Set("buy", buy.gameObject).Set("quantity", Text(good.name + " Quantity", item.transform, -80f, 0f));
 			quantityItems.Add(item);
@@ -178,7 +179,7 @@ public static partial class Scenes
 		for (int i = 0; i < assets.Skins.Length; i++)
 		{
 			StoreVirtualGood skin = assets.Skins[i];
-			EquippableListItem item = Obj(skin.name, skinItems, 0f, 100f - 100f * i).Add<EquippableListItem>();
+			EquippableListItem item = Obj(skin.name + " Item", skinItems, 0f, 100f - 100f * i).Add<EquippableListItem>();
 			GameObject[] states = new GameObject[3];
 			ButtonType[] types = { ButtonType.StoreButton, ButtonType.StoreEquip, ButtonType.StoreUnequip };
 			string[] names = { " Buy", " Equip", " Unequip" };
