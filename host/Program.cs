@@ -49,7 +49,7 @@ public static class Program
 	private static Vector3 finger;
 
 	// On a device the first finger also moves the mouse and holds its button.
-	private static void Press(Vector3 position)
+	public static void Press(Vector3 position)
 	{
 		finger = position;
 		Input.SetMousePosition(position);
@@ -58,14 +58,14 @@ public static class Program
 		Engine.Step();
 	}
 
-	private static void Release()
+	public static void Release()
 	{
 		Input.SetMouseButton(0, false);
 		Input.SetTouches(new Touch(0, finger, TouchPhase.Ended));
 		Engine.Step();
 	}
 
-	private static void Click(string name)
+	public static void Click(string name)
 	{
 		GameObject target = GameObject.Find(name);
 		Collider collider = target != null ? target.GetComponent<Collider>() : null;
