@@ -1,24 +1,6 @@
 using System;
-using UnityEngine;
 
 [Serializable]
-public class FloorTypeDictionaryEntry : IInspectorDictionaryEntry<FloorType, FloorTypeData>
+public class FloorTypeDictionaryEntry : InspectorDictionaryEntry<FloorType, FloorTypeData>
 {
-	[SerializeField]
-	private FloorType key;
-
-	[SerializeField]
-	private FloorTypeData value;
-
-	public FloorType Key
-	{
-		get { return key; }
-		set { key = value; }
-	}
-
-	public FloorTypeData Value
-	{
-		get { return this.value; }
-		set { this.value = value; }
-	}
 }

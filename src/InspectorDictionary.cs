@@ -5,7 +5,7 @@ using UnityEngine;
 /// A key/value table set in the inspector, one shared instance per closed type. Keys must be
 /// unique.
 /// </summary>
-public class InspectorDictionary<TEntry, TKey, TValue> : Singleton<InspectorDictionary<TEntry, TKey, TValue>> where TEntry : IInspectorDictionaryEntry<TKey, TValue>
+public class InspectorDictionary<TEntry, TKey, TValue> : Singleton<InspectorDictionary<TEntry, TKey, TValue>> where TEntry : InspectorDictionaryEntry<TKey, TValue>
 {
 	[SerializeField]
 	private List<TEntry> entries;

@@ -1,24 +1,6 @@
 using System;
-using UnityEngine;
 
 [Serializable]
-public class SpeedDictionaryEntry : IInspectorDictionaryEntry<Speed, float>
+public class SpeedDictionaryEntry : InspectorDictionaryEntry<Speed, float>
 {
-	[SerializeField]
-	private Speed key;
-
-	[SerializeField]
-	private float value;
-
-	public Speed Key
-	{
-		get { return key; }
-		set { key = value; }
-	}
-
-	public float Value
-	{
-		get { return this.value; }
-		set { this.value = value; }
-	}
 }
