@@ -28,7 +28,7 @@ public static partial class Scenes
 
 		// The bike: a body that physics moves, with the wheels the ground rays start from.
 		GameObject chassisObject = Obj("Chassis", root.transform, -2284f, 50f).Art(150f, 80f).Box(100f, 100f);
-		chassisObject.layer = BikeLayer;
+		chassisObject.Tagged("Player", BikeLayer);
 		chassisObject.Add<Rigidbody>().mass = 1f;
 		chassisObject.Add<DontGoThroughThings>().Set("layerMask", (LayerMask)(1 << GroundLayer));
 		Transform wheelFront = Obj("Front Wheel", chassisObject.transform, 45f, -20f).Art(40f, 40f).transform;
@@ -37,7 +37,7 @@ public static partial class Scenes
 		Transform headlight = Obj("Headlight", chassisObject.transform, 75f, 10f).Art(40f, 20f).Inactive().transform;
 		Transform exhaust = Obj("Exhaust", chassisObject.transform, -75f, -10f).Art(40f, 20f).Inactive().transform;
 		Transform riderPivot = Obj("Rider Pivot", chassisObject.transform).transform;
-		chassisObject.Add<Chassis>().Set("splash", Animation("Splash", chassisObject.transform).Inactive().GetComponent<ControlledMaterialAnimator>());
+		chassisObject.Add<Chassis>().Set("splash", Animation("Splash", chassisObject.transform).GetComponent<ControlledMaterialAnimator>());
 		Obj("Camera Target", chassisObject.transform).Add<CameraTarget>().Set("manualActivation", true)
 			.Set("viewportPosition", new Vector3(0.25f, 0.5f, 0f));
 		cameraControl.Set("target", chassisObject.GetComponentInChildren<CameraTarget>());
@@ -314,6 +314,7 @@ public static partial class Scenes
 	private static void Scenery(Transform piece)
 	{
 		GameObject sign = Obj("Sign", piece, -400f, 200f).Art(120f, 80f);
+		sign.GetComponent<Renderer>().material.SetOpacity(0f);
 		Obj("Fade Marker", piece, -1200f, 100f).Add<FadeTarget>().Set("objectToFade", sign.transform).Set("fadeDuration", 1f).Set("fadeTargetOpacity", 1f);
 		GameObject ground = Obj("Crumbling Ground", piece, -1700f, 60f);
 		ground.Add<GroundFall>().Set("blocks", new[] { Obj("Block A", ground.transform).Art(80f, 40f).transform, Obj("Block B", ground.transform, 80f).Art(80f, 40f).transform })
@@ -339,7 +340,7 @@ public static partial class Scenes
 		sphere.radius = 600f;
 		sphere.isTrigger = true;
 		hook.Add<HookableZone>().Set("allowedZones", new[] { zone }).Set("zone", sphere)
-			.Set("hookablePoint", Obj("Hook Point", hook.transform).transform).Set("hookableWhileGrounded", true);
+			.Set("hookablePoint", Obj("Hook Point", hook.transform).transform).Set("hookableWhileGrounded", false);
 	}
 
 	// ---- what stands on the pieces ----

@@ -103,7 +103,10 @@ public class Chassis : MonoBehaviour
 
     private void Update()
     {
-        // Counts only the bike's own driving, so a shift of the chassis (the warp) adds nothing.
+        // Counts only the bike's own driving, so a shift of the chassis (the warp) adds nothing,
+        // and a dead bike, whose speed a fall leaves as it was, drives no further.
+        if (playerController.GetCurrentMode() == PlayerModeType.Dead)
+            return;
         travelledDistance += playerController.CurrentSpeed * Time.deltaTime / unitsPerMeter;
     }
 }

@@ -20,16 +20,34 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>Empties the world and boots again, as a restart of the game does; preferences stay.</summary>
-	protected void Boot()
+	protected static void Boot(Action arrange = null)
+	{
+		Load(arrange);
+		Wait(6);
+	}
+
+	/// <summary>Empties the world, lets the test arrange the device, then loads the first scene.</summary>
+	protected static void Load(Action arrange = null)
 	{
 		Engine.Reset();
 		Social.Reset();
 		StoreController.Reset();
 		FB.Reset();
 		Random.seed = 1;
+		if (arrange != null) arrange();
 		Scenes.Register();
 		SceneType.Loading.Load();
-		Wait(6);
+	}
+
+	/// <summary>What the action prints to standard output.</summary>
+	protected static string Printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { action(); }
+		finally { Console.SetOut(console); }
+		return output.ToString();
 	}
 
 	public void Dispose()

@@ -1,0 +1,272 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static SceneBuilding;
+
+public class SceneryTests : GameTest
+{
+	private static float BikeX { get { return Master.Chassis.Transform.position.x; } }
+
+	private static void RideTo(float x)
+	{
+		for (int i = 0; i < 600 && BikeX < x; i++) Wait(1f / 60f);
+	}
+
+	private static Transform Named(string name) { return GameObject.Find(name).transform; }
+
+	[Fact]
+	public void MarkersAndScenerySpringAsTheBikeRidesPast()
+	{
+		// Seeded, the run lays Hell's piece with the speed marker, then the scenery piece (markers and props).
+		StartRun();
+		Assert.Equal(ZoneType.Hell, Master.TrackManager.CurrentZone);
+		float speedMarker = Named("Speed Marker").position.x;
+		Assert.Equal(800f, Player.TargetSpeed);
+		RideTo(speedMarker + 20f);
+		Assert.Equal(1000f, Player.TargetSpeed);
+		Assert.Equal(1f, Player.Acceleration);
+
+		// Jump the crate at the end of the piece: the shadow stays on the ground and shrinks.
+		RideTo(-750f);
+		Transform shadow = Named("Shadow");
+		float groundShadow = shadow.localScale.x;
+		Touch(false);
+		Wait(0.1f);
+		Release();
+		Wait(0.25f);
+		Assert.True(Master.Chassis.Transform.position.y > 150f);
+		Assert.Equal(0f, shadow.position.y, 1);
+		Assert.True(shadow.localScale.x < groundShadow);
+
+		// The scenery piece is laid: its random prop shows one of its candidates. The sign is hidden here so its fade-in shows.
+		Renderer sign = Named("Sign").renderer;
+		sign.enabled = false;
+		sign.material.color = new Color(1f, 1f, 1f, 0f);
+		Transform prop = Named("Random Prop");
+		Assert.Equal(1, prop.childCount);
+		Assert.Contains(prop.GetChild(0).name, new[] { "Bush(Clone)", "Rock(Clone)" });
+		Assert.False(prop.renderer.enabled);
+		Material lamp = Named("Lamp").renderer.material;
+		float lampOpacity = lamp.color.a;
+
+		// The text tip of Hell shows on screen, then fades away.
+		RideTo(Named("Jump Tip").position.x - 10f);
+		GUIText tip = Named("Screen Text Solid").guiText;
+		Assert.Equal("", tip.text);
+		Wait(0.1f);
+		Assert.Equal("Jump!", tip.text);
+		Assert.Equal("Jump!", Named("Screen Text Outline").guiText.text);
+
+		// Past their markers: the ground shakes then falls, the sign fades in, the passer-by runs off to the right.
+		Transform block = Named("Block A");
+		float blockY = block.position.y;
+		Transform person = Named("Passer-by");
+		float personX = person.position.x;
+		RideTo(Named("Trigger Marker").position.x + 20f);
+		RideTo(Named("Fade Marker").position.x + 20f);
+		Assert.True(sign.enabled);
+		Assert.Equal(blockY, block.position.y, 0);
+		RideTo(Named("Person Trigger Marker").position.x + 20f);
+		Wait(0.3f);
+		Assert.InRange(sign.material.color.a, 0.3f, 0.7f);
+		Wait(0.8f);
+		Assert.Equal(1f, sign.material.color.a);
+		Assert.InRange(person.position.x, personX + 1f, personX + 150f);
+		Wait(0.5f);
+		Assert.True(block.position.y < blockY - 100f);
+		Assert.Equal("", tip.text);
+		Assert.NotEqual(lampOpacity, lamp.color.a);
+	}
+	[Fact]
+	public void HudHelpersFitAFourThreeScreenAndNightVisionShowsOnlyUnderground()
+	{
+		Boot(() => Screen.SetResolution(1024, 768, true));
+		StartRun();
+
+		Camera gui = Master.GUIData.GUICamera;
+		Vector3 pause = gui.WorldToViewportPoint(Named("Pause").position);
+		Assert.Equal(0.95f, pause.x, 3);
+		Assert.Equal(0.92f, pause.y, 3);
+		Assert.Equal(38, Named("Souls HUD").guiText.fontSize);
+		Assert.Equal(0.75f, Named("Odometer").localScale.x, 3);
+		Assert.Equal(0.75f, Named("Odometer").localScale.y, 3);
+		GameObject banner = Obj("Banner");
+		banner.transform.localScale = new Vector3(2f, 3f, 5f);
+		banner.Add<AspectRatioStretcher>();
+		Assert.Equal(1.5f, banner.transform.localScale.x, 3);
+		Assert.Equal(new Vector2(3f, 1f), new Vector2(banner.transform.localScale.y, banner.transform.localScale.z));
+
+		Renderer nightVision = Named("Night Vision").renderer;
+		Assert.False(nightVision.enabled);
+		Master.TrackManager.CurrentZone = ZoneType.Underground;
+		Master.TrackManager.ApplyCurrentZone();
+		Assert.True(nightVision.enabled);
+		Master.TrackManager.CurrentZone = ZoneType.CityTop;
+		Master.TrackManager.ApplyCurrentZone();
+		Assert.False(nightVision.enabled);
+	}
+
+	private static GameObject Trigger(string name, float x)
+	{
+		return Obj(name, Named("Master Root"), x, 50f).Box(20f, 400f, true);
+	}
+
+	[Fact]
+	public void ALoopHoldsJumpAndGrappleFromItsEntryToItsExitAndSwapsItsSplinesAtTheMiddle()
+	{
+		StartRun();
+		// The bike is the "Player" the loop's entry waits for.
+		Master.Chassis.gameObject.tag = "Player";
+		Engine.BeginSceneBuild();
+		GameObject culling = Obj("Loop Culling", Named("Master Root"), -1700f, 200f).Art(400f, 400f);
+		GameObject entrySpline = Obj("Entry Spline", Named("Master Root"));
+		GameObject exitSpline = Obj("Exit Spline", Named("Master Root")).Inactive();
+		Loop loop = Trigger("Loop Middle", -1700f).Add<Loop>();
+		EnterLoop enter = Trigger("Loop Entry", -2000f).Add<EnterLoop>().Set("loop", loop).Set("loopCulling", culling);
+		Trigger("Loop Exit", -1400f).Add<ExitLoop>().Set("loop", loop).Set("loopCulling", culling);
+		loop.Set("culling", culling.transform).Set("entrySpline", entrySpline).Set("exitSpline", exitSpline).Set("enterLoop", enter);
+		Engine.EndSceneBuild();
+
+		RideTo(-1950f);
+		Assert.False(PlayerFlags.CanJump);
+		Assert.False(PlayerFlags.CanGrapple);
+		Assert.True(culling.renderer.enabled);
+
+		RideTo(-1650f);
+		Assert.False(PlayerFlags.CanJump);
+		Assert.True(exitSpline.activeSelf);
+		Assert.False(entrySpline.activeSelf);
+		Assert.False(culling.renderer.enabled);
+
+		RideTo(-1350f);
+		Assert.True(PlayerFlags.CanJump);
+		Assert.True(PlayerFlags.CanGrapple);
+		Assert.True(culling.renderer.enabled);
+		Assert.True(entrySpline.activeSelf);
+		Assert.False(exitSpline.activeSelf);
+	}
+
+	private static object Private(Type owner, string type, string value)
+	{
+		return Enum.Parse(owner.GetNestedType(type, System.Reflection.BindingFlags.NonPublic), value);
+	}
+
+	[Fact]
+	public void MarkersBuiltOnTheTrackSwitchTheParallaxOnARiseTintWithTheHeadlightsAndEscortTheBike()
+	{
+		StartRun();
+		Transform root = Named("Master Root");
+		Engine.BeginSceneBuild();
+		// Watches only the height: fires when the bike rises above it, wherever it is.
+		ParallaxTarget parallax = Obj("Parallax Marker", root, -3000f, 150f).Add<ParallaxTarget>().Set("zoneType", ZoneType.Underground).Set("horizontal", false);
+		GameObject tunnel = Obj("Tunnel", root, -1500f, 200f).Art(300f, 200f);
+		Obj("Tunnel Marker", root, -1900f, 400f).Add<FadeTarget>().Set("vertical", false).Set("objectToFade", tunnel.transform)
+			.Set("fadeType", Private(typeof(FadeTarget), "FadeType", "Color")).Set("fadeTargetColor", Color.black).Set("fadeDuration", 0.5f)
+			.Set("fadeFinishAction", Private(typeof(FadeTarget), "FadeFinishAction", "ToggleHeadlight"));
+		CameraTarget escort = Obj("Camera Marker", root, -3000f, 0f).Add<CameraTarget>().Set("viewportPosition", new Vector3(0.5f, 0.5f, 0f));
+		Engine.EndSceneBuild();
+		Wait(1f / 60f);
+		foreach (Target target in root.GetComponentsInChildren<Target>().Where(t => t.name.EndsWith("Marker"))) target.SetOn(true);
+		escort.SetViewportByOffset(0.1f, 0f, 0f);
+		escort.SetViewportByOffset(0.1f, -0.3f, 0f);
+		Assert.Equal(0.7f, escort.ViewportPosition.x, 3);
+		Assert.Equal(0.2f, escort.ViewportPosition.y, 3);
+
+		RideTo(-1880f);
+		Assert.Equal(Master.Chassis.Transform.position.x, escort.transform.position.x, 0);
+		Assert.NotNull(GameObject.Find("Hell Background"));
+		Assert.Null(GameObject.Find("Headlight"));
+		Wait(0.25f);
+		Assert.InRange(tunnel.renderer.material.color.r, 0.3f, 0.7f);
+		Wait(0.3f);
+		Assert.Equal(Color.black, tunnel.renderer.material.color);
+		Assert.NotNull(GameObject.Find("Headlight"));
+
+		escort.SetOn(false);
+		Wait(0.2f);
+		Assert.True(Master.Chassis.Transform.position.x > escort.transform.position.x + 100f);
+		escort.ManualReset();
+		Assert.Equal(new Vector3(0.5f, 0.5f, 0f), escort.ViewportPosition);
+
+		RideTo(-900f);
+		Assert.NotNull(GameObject.Find("Hell Background"));
+		Touch(false);
+		Wait(0.1f);
+		Release();
+		Wait(0.2f);
+		Assert.Null(GameObject.Find("Hell Background"));
+		Assert.NotNull(GameObject.Find("Underground Background"));
+	}
+
+	[Fact]
+	public void SpriteSheetsStepThroughTheirTilesAndFlickersBlink()
+	{
+		StartRun();
+		// A one-shot sheet (as the bike's splash): four tiles of a 2 x 2 sheet, tinted, then hidden.
+		Engine.BeginSceneBuild();
+		Material sheet = new Material { mainTexture = new Texture2D(256, 256) };
+		ControlledMaterialAnimator splash = Obj("Splash Copy").Art(128f, 128f).Add<ControlledMaterialAnimator>()
+			.Set("material", sheet).Set("tileSize", new Vector2(128f, 128f)).Set("tileCount", 4);
+		Engine.EndSceneBuild();
+		splash.gameObject.SetActive(false);
+		splash.Play(Color.red);
+		Assert.True(splash.gameObject.activeSelf);
+		Assert.Equal(Color.red, sheet.color);
+		Assert.Equal(new Vector2(0.5f, 0.5f), sheet.mainTextureScale);
+		Vector2[] tiles = { new Vector2(0f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0f, 0f), new Vector2(0.5f, 0f) };
+		for (int i = 0; i < 4; i++)
+		{
+			Wait(0.16f);
+			Assert.Equal(tiles[i], sheet.mainTextureOffset);
+		}
+		Assert.False(splash.gameObject.activeSelf);
+
+		// A looping sheet of three tiles starts over after its last.
+		Engine.BeginSceneBuild();
+		Material looping = new Material { mainTexture = new Texture2D(256, 256) };
+		Obj("Torch").Art(128f, 128f).Add<MaterialAnimator>().Set("material", looping).Set("tileSize", new Vector2(128f, 128f)).Set("tileCount", 3);
+		Engine.EndSceneBuild();
+		Wait(1f / 60f);
+		Assert.Equal(tiles[1], looping.mainTextureOffset);
+		Wait(0.16f);
+		Assert.Equal(tiles[2], looping.mainTextureOffset);
+		Wait(0.16f);
+		Assert.Equal(tiles[0], looping.mainTextureOffset);
+
+		// A flare ramps in then out; a warning blinks its renderer and ends hidden.
+		Flare flare = Obj("Flare").Sprite(50f, 50f).Add<Flare>();
+		Material flareMaterial = flare.GetComponent<SpriteRenderer>().material;
+		Wait(0.4f);
+		Assert.InRange(flareMaterial.color.a, 0.4f, 0.6f);
+		Wait(0.5f);
+		Assert.InRange(flareMaterial.color.a, 0.9f, 1f);
+		Wait(0.45f);
+		Assert.InRange(flareMaterial.color.a, 0.4f, 0.6f);
+
+		WarningOverlay warning = Obj("Warning Overlay").Art(100f, 100f).Add<WarningOverlay>();
+		warning.StartCoroutine(warning.Flicker(0.2f, 2));
+		Wait(0.05f);
+		Assert.True(warning.renderer.enabled);
+		Wait(0.1f);
+		Assert.False(warning.renderer.enabled);
+		Wait(0.1f);
+		Assert.True(warning.renderer.enabled);
+		Wait(0.4f);
+		Assert.False(warning.renderer.enabled);
+	}
+
+	[Fact]
+	public void ARepeatableTilesItsMeshByItsWorldScale()
+	{
+		GameObject wall = Obj("Wall").Art(1f, 1f);
+		wall.transform.localScale = new Vector3(4f, -2f, 1f);
+		wall.renderer.material.mainTextureScale = new Vector2(2f, 1f);
+		wall.Add<MeshFilter>().sharedMesh = new Mesh { uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 1f) } };
+		Engine.BeginSceneBuild();
+		Repeatable repeatable = wall.Add<Repeatable>();
+		Engine.EndSceneBuild();
+
+		Assert.Equal(new[] { new Vector2(0f, 0f), new Vector2(2f, 2f) }, wall.GetComponent<MeshFilter>().mesh.uv);
+	}
+}
