@@ -7,18 +7,6 @@ using System.Collections;
 public class PowerUpDoubleSoul : PowerUp {
 
     /// <summary>
-    /// Event fires when the power-up begins.
-    /// </summary>
-    public override void Activate() {
-        base.Activate();
-        // Activate doubles and Deactivate halves, so each pair must run exactly once to restore
-        // the multiplier; the two can be stacked.
-        PlayerController.SoulMultiplier *= 2;
-        // Called once here and once in Deactivate to flip the exhaust on and then off.
-        PlayerController.ToggleExhaust();
-    }
-
-    /// <summary>
     /// Animation that plays when the power-up is collected.
     /// </summary>
     /// <returns></returns>
@@ -45,6 +33,11 @@ public class PowerUpDoubleSoul : PowerUp {
     /// </summary>
     protected override void PreCollection() {
         base.PreCollection();
+        // The collection doubles and Deactivate halves, so each pair must run exactly once to
+        // restore the multiplier; the two can be stacked.
+        PlayerController.SoulMultiplier *= 2;
+        // Called once here and once in Deactivate to flip the exhaust on and then off.
+        PlayerController.ToggleExhaust();
         PlayerController.AnimationLayer = "Fat";
         PlayerController.PlayAnimation(PlayerAnimationType.Jump);
     }

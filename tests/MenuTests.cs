@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Soomla;
 using UnityEngine;
 using Xunit;

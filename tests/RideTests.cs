@@ -199,10 +199,11 @@ public class RideTests : GameTest
 	}
 
 	[Fact]
-	public void DoubleSoulDoublesTheMultiplierUntilTheBikeDies()
+	public void DoubleSoulDoublesTheMultiplierFromItsCollectionUntilTheBikeDies()
 	{
 		Ride();
 		PlaceAhead(Track.PowerUpPool.GetSpecific<PowerUpDoubleSoul>(), 300f);
+		Assert.Equal(1, Player.SoulMultiplier);
 		Assert.True(WaitUntil(() => Player.CurrentPowerUp != null, 2));
 		Wait(3);
 		Assert.Equal(2, Player.SoulMultiplier);
