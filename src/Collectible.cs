@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Something the bike picks up. While Collecting it flies to the chassis; on arrival it is
-/// collected and hidden.
+/// collected and hidden. Hidden, its trigger is off, so only a shown collectible can be picked up.
 /// </summary>
 public class Collectible : MonoBehaviour
 {
@@ -48,6 +48,7 @@ public class Collectible : MonoBehaviour
         Color color = renderer.material.color;
         color.a = opacity;
         renderer.material.color = color;
+        collider.enabled = opacity > 0f;
     }
 
     protected virtual void Start()

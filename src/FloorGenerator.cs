@@ -95,7 +95,8 @@ public class FloorGenerator : MonoBehaviour
 
 
 	/// <summary>
-	/// Starts laying from the chassis, with the tutorial track first while the player wants it.
+	/// Starts laying from the chassis, with the tutorial track first while the player wants it: on
+	/// until turned off, as the settings' checkbox starts.
 	/// </summary>
 	public void Resume()
 	{
@@ -104,7 +105,7 @@ public class FloorGenerator : MonoBehaviour
 		chassis = MasterSceneController.Instance.Chassis;
 		playerController = MasterSceneController.Instance.PlayerController;
 
-		if(PlayerPreference.ShowTutorial.GetBool())
+		if(!PlayerPreference.ShowTutorial.IsSet() || PlayerPreference.ShowTutorial.GetBool())
 		{
 			ScriptedSequence = tutorialSequence;
 			tutorialSequence.ManualReset();

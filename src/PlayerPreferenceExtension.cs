@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Reads and writes PlayerPrefs under the preference's name. A bool is kept as the int 1 or 0.
+/// Reads and writes PlayerPrefs under the preference's name. A bool is kept as the int 1 or 0; a
+/// float never set reads 1, so the volumes start full.
 /// </summary>
 public static class PlayerPreferenceExtension
 {
@@ -22,7 +23,7 @@ public static class PlayerPreferenceExtension
 
 	public static float GetFloat(this PlayerPreference preference)
 	{
-		return PlayerPrefs.GetFloat(preference.ToString());
+		return PlayerPrefs.GetFloat(preference.ToString(), 1.0f);
 	}
 
 	public static void SetFloat(this PlayerPreference preference, float value)

@@ -68,6 +68,7 @@ public abstract class PowerUp : FloorEntity
 		// forced.
 		if(!Collected || force)
 		{
+			PlayerController.GetComponent<DeadMode>().OnPlayerDies -= Deactivate;
 			FloorGenerator.UnlockPool(PoolType.Obstacle);
 			FloorGenerator.RemoveFloorTypeLock(this);
 
@@ -168,7 +169,8 @@ public abstract class PowerUp : FloorEntity
 		// NaN target speed after the pause; the player controller reads it.
 		PlayerController.TargetSpeed = float.NaN;
 
-		// Subscribes on each collection, so the power-up also ends when the player dies.
+		// Subscribes on each collection, so the power-up also ends when the player dies; the handler
+		// goes when the power-up ends or is released.
 		PlayerController.GetComponent<DeadMode>().OnPlayerDies += Deactivate;
 
 		PlayerFlags.CanCollide = true;
@@ -232,6 +234,7 @@ public abstract class PowerUp : FloorEntity
 
 	protected virtual void PostDeactivate()
 	{
+		PlayerController.GetComponent<DeadMode>().OnPlayerDies -= Deactivate;
 		PlayerFlags.PowerUpOngoing = false;
 		PlayerController.CurrentPowerUp = null;
 		

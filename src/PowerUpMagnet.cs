@@ -76,9 +76,9 @@ public class PowerUpMagnet : PowerUp {
     public override void Release(bool force) {
         base.Release(force);
 
-        // The magnet exists only if PreCollection ran, so release before collection has nothing to
-        // destroy.
-        if (magnet != null) {
+        // A collected power-up stays until its meter ends (Deactivate removes the magnet), so only a
+        // forced release takes the magnet with it.
+        if (force && magnet != null) {
             magnet.Destroy();
         }
     }

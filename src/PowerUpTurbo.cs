@@ -99,9 +99,6 @@ public class PowerUpTurbo : PowerUp {
         previousAcceleration = PlayerController.Acceleration;
         PlayerController.Acceleration = acceleration;
         PlayerController.TargetSpeed = targetSpeed;
-
-        // Dying also ends the turbo through the same landing sequence.
-        PlayerController.GetComponent<DeadMode>().OnPlayerDies += Deactivate;
     }
 
     /// <summary>

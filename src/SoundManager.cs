@@ -29,7 +29,7 @@ public class SoundManager : Singleton<SoundManager>
 	private void AddPool(AudioSourcePoolType poolType, PlayerPreference volumePreference)
 	{
 		pools[poolType] = new Dictionary<AudioType, AudioSource>();
-		poolVolumes[poolType] = PlayerPrefs.GetFloat(volumePreference.ToString(), 1.0f);
+		poolVolumes[poolType] = volumePreference.GetFloat();
 	}
 
 	/// <summary>

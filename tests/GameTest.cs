@@ -16,6 +16,8 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		PlayerPrefs.FilePath = prefsFile;
+		// A player who has turned the tutorial track off; a new player's tests delete the setting.
+		PlayerPreference.ShowTutorial.SetBool(false);
 		Boot();
 	}
 

@@ -107,7 +107,11 @@ public class MenuTests : GameTest
 	[Fact]
 	public void SettingsKeepVolumesSwappedControlsAndTheTutorialSettingAcrossARestart()
 	{
+		PlayerPrefs.DeleteKey(PlayerPreference.ShowTutorial.ToString());
 		Open("Settings");
+		// A first start shows the volume that plays: full, the knob at the right end of its track.
+		Assert.Equal(1f, Volume(AudioType.Menu), 2);
+		Assert.True(GameObject.Find("Music Knob").transform.position.x > GameObject.Find("Music").transform.position.x + 100f);
 		SlideTo("Music", 0.8f);
 		SlideTo("Effects", 0.2f);
 		Assert.Equal(0.8f, Volume(AudioType.Menu), 2);

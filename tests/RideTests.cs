@@ -196,6 +196,8 @@ public class RideTests : GameTest
 		Assert.Null(GameObject.Find("Power Up Meter(Clone)"));
 		Assert.False(PlayerFlags.Wrecking);
 		Assert.True(Player.CurrentSpeed < speed * 1.5f);
+		// Ended, it is not ended again when the bike dies.
+		Assert.DoesNotContain("couldn't be started", Printed(Crash));
 	}
 
 	[Fact]
@@ -211,6 +213,16 @@ public class RideTests : GameTest
 		Assert.True(WaitUntil(() => PlayerFlags.Dead, 2));
 		Assert.Equal(1, Player.SoulMultiplier);
 		Assert.Null(Player.CurrentPowerUp);
+
+		// The ended power-up does not end again at the next death.
+		Wait(3);
+		Click("Ride Again");
+		Touch(false);
+		Release();
+		ClearTheWay();
+		Wait(2);
+		Crash();
+		Assert.Equal(1, Player.SoulMultiplier);
 	}
 
 	[Fact]
@@ -220,9 +232,12 @@ public class RideTests : GameTest
 		PlaceAhead(Track.SoulClusterPool.GetSpecific<SoulCluster>(), 300f, 150f);
 		Wait(1);
 		Assert.Equal("0", SoulsHud);
-		PlaceAhead(Track.PowerUpPool.GetSpecific<PowerUpMagnet>(), 300f);
+		PowerUp magnet = PlaceAhead(Track.PowerUpPool.GetSpecific<PowerUpMagnet>(), 300f);
+		// It stands on the piece under it, which releases it once left behind, while the meter runs on.
+		FloorSegment piece = Track.FloorPool.ActiveElements.First(p => p.LeftBound <= magnet.Transform.position.x && magnet.Transform.position.x < p.RightBound);
+		piece.FloorEntities.Add(magnet);
 		Assert.True(WaitUntil(() => Player.CurrentPowerUp != null, 2));
-		Wait(3);
+		Assert.True(WaitUntil(() => !piece.gameObject.activeSelf, 8));
 		PlaceAhead(Track.SoulClusterPool.GetSpecific<SoulCluster>(), 600f, 150f);
 		Wait(1.5f);
 		Assert.Equal("4", SoulsHud);
@@ -318,6 +333,13 @@ public class RideTests : GameTest
 		Assert.Null(GameObject.Find("Game Over"));
 		Assert.Equal(PlayerModeType.Riding, Player.GetCurrentMode());
 		Assert.Equal(0, Player.SoulsCollected);
+		// The souls collected on the last ride, back in their pool, are not collected again where they were.
+		Touch(false);
+		Release();
+		ClearTheWay();
+		Track.FloorGenerator.LockPool(PoolType.SoulCluster);
+		Wait(3);
+		Assert.Equal(0, Player.SoulsCollected);
 	}
 
 	[Fact]
@@ -348,7 +370,8 @@ public class RideTests : GameTest
 	[Fact]
 	public void WithTheTutorialOnTheScriptedTrackIsLaid()
 	{
-		PlayerPreference.ShowTutorial.SetBool(true);
+		// A new player, who never opened the settings, has it on.
+		PlayerPrefs.DeleteKey(PlayerPreference.ShowTutorial.ToString());
 		StartRun();
 		Assert.True(Find<GUIText>("Souls HUD").enabled);
 		// Each piece as it is laid, with what stands on it.

@@ -34,6 +34,10 @@ public class SocialTests : GameTest
 
 		Boot();
 		Assert.Equal(3, SocialController.Instance.ObstacleCount);
+		// The board kept the score: the same distance again is no record.
+		Assert.Equal(distance, RideUntilGameOver());
+		Assert.Equal(new long[] { distance, distance }, Social.ReportedScores[Board]);
+		Assert.False(Find<SpriteRenderer>("New Record").enabled);
 	}
 
 	[Theory]

@@ -1,7 +1,9 @@
 // Stand-in for Unity's UnityEngine.Social and the UnityEngine.SocialPlatforms types it uses: a local sign-in that always
-// succeeds and keeps every reported score and achievement progress in memory (nothing goes over a network).
+// succeeds and keeps every reported score and achievement progress, across a restart in PlayerPrefs as a score service
+// keeps its boards (nothing goes over a network).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.Impl;
@@ -15,6 +17,10 @@ namespace UnityEngine
 		// Achievement id -> the last progress reported for it.
 		public static readonly Dictionary<string, double> ReportedProgress = new Dictionary<string, double>();
 
+		private const string ScoresKey = "Social.ReportedScores", ProgressKey = "Social.ReportedProgress";
+
+		static Social() { Load(); }
+
 		public static ISocialPlatform Active { get; set; } = new LocalSocialPlatform();
 
 		public static ILocalUser localUser { get { return Active.localUser; } }
@@ -26,12 +32,33 @@ namespace UnityEngine
 		public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
 		public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
 
-		// Forgets what was reported and signs the user out (for a fresh world).
+		// Signs the user out and reads back what was reported (for a fresh world, as at a restart).
 		public static void Reset()
+		{
+			Load();
+			Active = new LocalSocialPlatform();
+		}
+
+		// Writes what was reported to the preferences: "board=score,score;..." and "achievement=progress;...".
+		internal static void Keep()
+		{
+			PlayerPrefs.SetString(ScoresKey, string.Join(";", ReportedScores.Select(pair => pair.Key + "=" + string.Join(",", pair.Value))));
+			PlayerPrefs.SetString(ProgressKey, string.Join(";", ReportedProgress.Select(pair => pair.Key + "=" + pair.Value.ToString("R", CultureInfo.InvariantCulture))));
+		}
+
+		private static void Load()
 		{
 			ReportedScores.Clear();
 			ReportedProgress.Clear();
-			Active = new LocalSocialPlatform();
+			foreach (string[] pair in Pairs(ScoresKey))
+				ReportedScores[pair[0]] = pair[1].Split(',').Select(score => long.Parse(score, CultureInfo.InvariantCulture)).ToList();
+			foreach (string[] pair in Pairs(ProgressKey))
+				ReportedProgress[pair[0]] = double.Parse(pair[1], CultureInfo.InvariantCulture);
+		}
+
+		private static IEnumerable<string[]> Pairs(string key)
+		{
+			return PlayerPrefs.GetString(key).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(pair => pair.Split('='));
 		}
 	}
 }
@@ -143,7 +170,8 @@ namespace UnityEngine.SocialPlatforms.Impl
 		}
 	}
 
-	// The default platform: signs in at once and, once signed in, records into Social.ReportedScores / ReportedProgress.
+	// The default platform: signs in at once and, once signed in, records into Social.ReportedScores / ReportedProgress
+	// and keeps them.
 	public class LocalSocialPlatform : ISocialPlatform
 	{
 		private readonly LocalUser user = new LocalUser();
@@ -158,13 +186,18 @@ namespace UnityEngine.SocialPlatforms.Impl
 				if (!Social.ReportedScores.TryGetValue(board ?? "", out list))
 					Social.ReportedScores[board ?? ""] = list = new List<long>();
 				list.Add(score);
+				Social.Keep();
 			}
 			if (callback != null) callback(user.authenticated);
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			if (user.authenticated) Social.ReportedProgress[achievementID ?? ""] = progress;
+			if (user.authenticated)
+			{
+				Social.ReportedProgress[achievementID ?? ""] = progress;
+				Social.Keep();
+			}
 			if (callback != null) callback(user.authenticated);
 		}
 
