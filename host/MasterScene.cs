@@ -52,7 +52,9 @@ public static partial class Scenes
 		Obj("back wheel", rider.transform, -45f, -20f);
 		Obj("ombro", rider.transform, 0f, 40f);
 		BoneAnimation boneAnimation = rider.Add<BoneAnimation>();
-		boneAnimation.ClipLengths["land"] = 0.3f;
+		// Every landing the rider plays ends: the plain one, each skin's and each power-up layer's.
+		foreach (string layer in new[] { "", "_red", "_gold", "Fat", "Magnet" })
+			boneAnimation.ClipLengths["land" + layer] = 0.3f;
 
 		// The HUD lies far below the track, seen through its own camera.
 		Camera guiCamera = Cam("GUI Camera", root.transform, 0f, -10000f, -100f);
