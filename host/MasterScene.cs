@@ -469,7 +469,8 @@ public static partial class Scenes
 		}
 
 		GameObject kraken = Obj("Kraken", entities, 0f, 150f);
-		GameObject tentacles = Obj("Kraken Sprites", kraken.transform).Art(300f, 300f).Box(300f, 300f, true);
+		// Its hit box is the body alone: following at 0.15 of the screen, it stays clear of the bike at 0.25, on 4:3 screens too.
+		GameObject tentacles = Obj("Kraken Sprites", kraken.transform).Art(300f, 300f).Box(60f, 300f, true);
 		tentacles.Add<Enemy>();
 		kraken.Add<Kraken>().Set("allowedZones", new[] { ZoneType.CityTop })
 			.Set("leftRenderer", Obj("Kraken Left", kraken.transform, -150f, 0f).Art(10f, 300f).GetComponent<Renderer>())
