@@ -454,7 +454,7 @@ public static partial class Scenes
 		Transform wheels = Obj("Train Wheels", train.transform, 0f, -70f).transform;
 		for (int i = 0; i < 3; i++) Obj("Train Wheel " + i, wheels, -200f + 200f * i).Art(40f, 40f);
 		Train trainComponent = train.Add<Train>().Set("allowedZones", underground).Set("wheelRoot", wheels)
-			.Set("entryPivot", Obj("Train Entry Pivot", train.transform, -300f, 0f).transform).Set("speed", 0.3f).Set("wheelSpeed", -300f);
+			.Set("entryPivot", Obj("Train Entry Pivot", train.transform, -300f, 0f).transform).Set("speed", 0.1f).Set("wheelSpeed", -300f);
 		for (int i = 0; i < 4; i++)
 		{
 			TrainWagonType type = (TrainWagonType)(1 + i % 2);
