@@ -390,7 +390,7 @@ public static partial class Scenes
 		fallingMeteor.GetComponent<SphereCollider>().isTrigger = true;
 		meteor.Entity<Meteor>(new[] { ZoneType.CityTop, ZoneType.Underground }, straight).Set("groundMeteor", groundMeteor.transform)
 			.Set("fallingMeteor", fallingMeteor.transform).Set("indestructible", crater)
-			.Set("explosionAnimator", Animation("Meteor Explosion", meteor.transform).GetComponent<ControlledMaterialAnimator>());
+			.Set("explosionAnimator", Animation("Meteor Explosion", meteor.transform).GetComponent<ControlledMaterialAnimator>()).Set("fallingSpeed", 1f);
 
 		// The power-ups and what their collection shows.
 		GameObject collection = Obj("Power Up Collection", prefabs);
