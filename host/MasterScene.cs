@@ -152,11 +152,11 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A sprite-sheet animation that plays once and hides.
+	/// A sprite-sheet animation that plays once and hides; hidden until it plays.
 	/// </summary>
 	private static GameObject Animation(string name, Transform parent)
 	{
-		GameObject gameObject = Obj(name, parent).Art(128f, 128f);
+		GameObject gameObject = Obj(name, parent).Art(128f, 128f).Inactive();
 		gameObject.Add<ControlledMaterialAnimator>().Set("material", gameObject.GetComponent<Renderer>().sharedMaterial)
 			.Set("tileSize", new Vector2(128f, 128f)).Set("tileCount", 4);
 		return gameObject;
