@@ -5,7 +5,8 @@
 //   release                the finger lifted
 //   click <GameObject>     mouse (and finger) down over that object's collider for a frame, then up
 //   key <button>           a named button down for one frame
-//   show                   the current scene, the player's mode, distance and souls, balances and the visible texts
+//   show                   the current scene, the player's mode, distance and souls, balances, the buttons on screen and
+//                          the visible texts
 using System;
 using System.Globalization;
 using System.Linq;
@@ -78,6 +79,12 @@ public static class Program
 		Release();
 	}
 
+	private static bool OnScreen(Collider collider)
+	{
+		Vector3 point = Scenes.CameraOf(collider.gameObject).WorldToViewportPoint(collider.bounds.center);
+		return point.x >= 0f && point.x <= 1f && point.y >= 0f && point.y <= 1f;
+	}
+
 	private static void Show()
 	{
 		Console.WriteLine("scene: " + (SceneManager.Instance != null ? SceneManager.Instance.CurrentScene.ToString() : Application.loadedLevelName)
@@ -94,7 +101,7 @@ public static class Program
 			+ string.Join(", ", Social.ReportedScores.Select(pair => pair.Key + " " + string.Join("/", pair.Value)))
 			+ "; achievements " + string.Join(", ", Social.ReportedProgress.Keys));
 		Console.WriteLine("buttons: " + string.Join(", ", Object.FindObjectsOfType<Collider>()
-			.Where(c => c.gameObject.activeInHierarchy && (c.GetComponent<Button>() != null || c.GetComponent<Touchable>() != null)).Select(c => c.name)));
+			.Where(c => c.gameObject.activeInHierarchy && (c.GetComponent<Button>() != null || c.GetComponent<Touchable>() != null) && OnScreen(c)).Select(c => c.name)));
 		foreach (TextMesh text in Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.activeInHierarchy && t.text != ""))
 			Console.WriteLine("text " + text.name + ": " + text.text);
 		foreach (GUIText text in Object.FindObjectsOfType<GUIText>().Where(t => t.enabled && t.gameObject.activeInHierarchy && t.text != ""))

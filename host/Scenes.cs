@@ -124,12 +124,13 @@ public static partial class Scenes
 		GameObject logo = Obj("Logo", menuObject, -250f, 150f).Sprite(400f, 200f);
 		Button("Play", menuObject, -250f, -150f, ButtonType.Ride);
 
-		// The index hangs from the top edge: its tab toggles it, its buttons open the sections.
+		// The index hangs from the top edge by its pivot: closed, its tab shows below the edge and its buttons lie above
+		// it; open, it is mirrored across the middle of the screen (as Index does), so its buttons show too.
 		Transform toggle = Obj("Index Panel", menuObject, -480f, 0f).Art(120f, 300f).transform;
-		Transform pivot = Obj("Index Pivot", toggle, 0f, -150f).transform;
-		Button indexTab = Button<Button>("Index", toggle, 0f, -180f, ButtonType.Index);
-		Button settingsButton = Button<Button>("Settings", toggle, 0f, 60f, ButtonType.Settings);
-		Button storeButton = Button<Button>("Store", toggle, 0f, -40f, ButtonType.Store);
+		Transform pivot = Obj("Index Pivot", toggle, 0f, 100f).transform;
+		Button indexTab = Button<Button>("Index", toggle, 0f, 0f, ButtonType.Index);
+		Button settingsButton = Button<Button>("Settings", toggle, 0f, 260f, ButtonType.Settings);
+		Button storeButton = Button<Button>("Store", toggle, 0f, 160f, ButtonType.Store);
 		GameObject indexBackground = Obj("Index Background", toggle).Art(120f, 300f);
 		Index index = new Index().Set("toggleButton", toggle).Set("positionPivot", pivot)
 			.Set("indexButtons", new[] { settingsButton, storeButton }).Set("background", indexBackground.transform);
