@@ -25,6 +25,7 @@ public static partial class Scenes
 		Obj("Fade", root.transform).Add<Fade>();
 		Transform prefabs = Obj("Prefabs", root.transform).Inactive().transform;
 		MainCamera cameraControl = mainCamera.gameObject.Add<MainCamera>();
+		mainCamera.gameObject.Add<NightVisionShader>().Set("vignette", new Texture2D(256, 256)).Set("luminance", Color.green);
 
 		// The bike: a body that physics moves, with the wheels the ground rays start from.
 		GameObject chassisObject = Obj("Chassis", root.transform, -2284f, 50f).Art(150f, 80f).Box(100f, 100f);
@@ -110,7 +111,7 @@ public static partial class Scenes
 			.Set("moveSpeed", 800f).Set("defaultAcceleration", 3f).Set("odometer", gui.Odometer).Set("playerShadow", shadow)
 			.Set("dummyTrackElement", warpLock).Set("warp", warp);
 
-		BuildFloor(root.transform);
+		BuildFloor(root.transform, riderPivot);
 		PowerUpTurbo reviveTurbo = BuildEntities(root.transform, prefabs);
 		deadMode.Set("gameOverMenu", gameOver).Set("powerUpTurbo", reviveTurbo).Set("reviveItem", assets.Revive);
 		BuildZoneEntities(root.transform);
@@ -203,6 +204,11 @@ public static partial class Scenes
 		souls.gameObject.Add<FontSizeAdjuster>();
 		SpriteRenderer soulsIcon = Obj("Souls Icon", hud, -520f, 280f, 100f).Sprite(40f, 40f).GetComponent<SpriteRenderer>();
 		NightVision nightVision = Obj("Night Vision", hud, 0f, 0f, 150f).Art(1136f, 640f).Add<NightVision>();
+		// A full-screen warning, hidden until it blinks, stretched to the screen's width.
+		GameObject warningOverlay = Obj("Warning Overlay", hud, 0f, 0f, 140f).Art(1136f, 640f);
+		warningOverlay.GetComponent<Renderer>().enabled = false;
+		warningOverlay.Add<AspectRatioStretcher>();
+		warningOverlay.Add<WarningOverlay>();
 
 		GameObject odometerObject = Obj("Odometer", hud, -100f, 280f, 100f);
 		OdometerDigit[] digits = new OdometerDigit[5];
@@ -282,11 +288,22 @@ public static partial class Scenes
 		return piece.Add<T>().Set("allowedZones", new[] { zone }).Set("floorType", type);
 	}
 
-	private static void BuildFloor(Transform root)
+	private static void BuildFloor(Transform root, Transform rider)
 	{
 		Transform floor = Obj("Floor", root).transform;
-		// The ground the bike stands on before the track is laid.
-		Obj("Start Platform", floor, -2284f, -50f).Art(2048f, 100f).Box(2048f, 100f).Tagged(Tag.Ground, GroundLayer);
+		// The ground the bike stands on before the track is laid, with an animated torch and its flare, and a strip of
+		// ground that repeats its texture along its length.
+		Transform platform = Obj("Start Platform", floor, -2284f, -50f).Art(2048f, 100f).Box(2048f, 100f).Tagged(Tag.Ground, GroundLayer).transform;
+		GameObject torch = Obj("Torch", platform, 600f, 130f).Art(30f, 60f);
+		torch.Add<MaterialAnimator>().Set("material", torch.GetComponent<Renderer>().sharedMaterial).Set("tileSize", new Vector2(128f, 128f)).Set("tileCount", 3);
+		Obj("Torch Flare", torch.transform, 0f, 40f).Sprite(60f, 60f).Add<Flare>();
+		GameObject strip = Obj("Ground Strip", platform, 0f, 45f).Art(256f, 10f);
+		strip.transform.localScale = new Vector3(8f, 1f, 1f);
+		strip.Add<MeshFilter>().sharedMesh = new Mesh { uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) } };
+		strip.Add<Repeatable>();
+		// The warning of the Underground trap: a screen picture at the right edge (its position is in viewport units).
+		GUITexture trapWarning = Obj("Trap Warning", root, 0.95f, 0.5f).Add<GUITexture>();
+		trapWarning.enabled = false;
 		foreach (ZoneType zone in Zones)
 		{
 			for (int i = 0; i < 5; i++)
@@ -295,6 +312,8 @@ public static partial class Scenes
 				if (i == 0 || i == 3) fill = piece => Hook(piece, zone);
 				if (i == 1) fill = piece => Obj("Speed Marker", piece, -1000f, 100f).Add<SpeedTarget>().Set("speed", 1000f).Set("acceleration", 1f);
 				if (i == 2) fill = Scenery;
+				if (i == 1 && zone == ZoneType.Hell) fill += piece => TrackLoop(piece, rider);
+				if (i == 4 && zone == ZoneType.Underground) fill = piece => Trap(piece, trapWarning);
 				Piece<FloorSegment>(zone + " Straight " + i, floor, zone, FloorType.Straight, 2560f, "Ground", fill);
 			}
 			Piece<RightEdge>(zone + " Right Edge", floor, zone, FloorType.Straight, 2560f);
@@ -303,8 +322,10 @@ public static partial class Scenes
 				Piece<SinkingSegment>("Hell Lava", floor, zone, FloorType.Fall, 400f, Tag.Lava).Set("color", Color.red).Set("audioType", AudioType.NullAudioType);
 			else
 				Piece<FallSegment>(zone + " Gap 2", floor, zone, FloorType.Fall, 400f, null);
+			// A transition piece switches the parallax to its zone as the bike passes its marker.
 			for (int i = 0; i < 2; i++)
-				Piece<TransitionEnd>(zone + " Transition End " + i, floor, zone, FloorType.TransitionEnd, 2560f);
+				Piece<TransitionEnd>(zone + " Transition End " + i, floor, zone, FloorType.TransitionEnd, 2560f, "Ground",
+					piece => Obj("Parallax Marker", piece, -1900f, 100f).Add<ParallaxTarget>().Set("zoneType", zone));
 		}
 		for (int i = 0; i < 2; i++)
 			Piece<TransitionMiddle>("Transition Middle " + i, floor, ZoneType.Hell, FloorType.Custom, 2560f);
@@ -333,6 +354,32 @@ public static partial class Scenes
 		GameObject trigger = Obj("Trigger Marker", piece, -1900f, 100f);
 		trigger.Add<TriggerTarget>().Set("triggerableGameObject", ground);
 		Obj("Person Trigger Marker", piece, -1000f, 100f).Add<TriggerTarget>().Set("triggerableGameObject", person);
+	}
+
+	/// <summary>
+	/// A loop: jump and grapple are held from its entry to its exit; at its middle it swaps its splines, hides its front
+	/// and brings the rider in front of it.
+	/// </summary>
+	private static void TrackLoop(Transform piece, Transform rider)
+	{
+		GameObject culling = Obj("Loop Culling", piece, -1500f, 250f).Art(400f, 400f);
+		GameObject entrySpline = Obj("Loop Entry Spline", culling.transform);
+		GameObject exitSpline = Obj("Loop Exit Spline", culling.transform).Inactive();
+		Loop loop = Obj("Loop Middle", piece, -1500f, 100f).Box(20f, 400f, true).Add<Loop>();
+		loop.gameObject.Add<LoopTeleport>().Set("chopper", rider);
+		EnterLoop enter = Obj("Loop Entry", piece, -1800f, 100f).Box(20f, 400f, true).Add<EnterLoop>().Set("loop", loop).Set("loopCulling", culling);
+		Obj("Loop Exit", piece, -1200f, 100f).Box(20f, 400f, true).Add<ExitLoop>().Set("loop", loop).Set("loopCulling", culling);
+		loop.Set("culling", culling.transform).Set("entrySpline", entrySpline).Set("exitSpline", exitSpline).Set("enterLoop", enter);
+	}
+
+	/// <summary>
+	/// A trap: passing its trigger switches on the enemy ahead and blinks the warning until the enemy is near.
+	/// </summary>
+	private static void Trap(Transform piece, GUITexture warning)
+	{
+		GameObject enemy = Obj("Trap Enemy", piece, 500f, 100f).Art(60f, 80f).Box(60f, 80f, true).Inactive();
+		enemy.Add<Enemy>();
+		Obj("Trap Trigger", piece, -1900f, 100f).Box(20f, 400f, true).Add<TrapTrigger>().Set("enemies", new[] { enemy }).Set("warning", warning);
 	}
 
 	private static void Hook(Transform piece, ZoneType zone)

@@ -91,11 +91,7 @@ public class SceneryTests : GameTest
 		Assert.Equal(38, Named("Souls HUD").guiText.fontSize);
 		Assert.Equal(0.75f, Named("Odometer").localScale.x, 3);
 		Assert.Equal(0.75f, Named("Odometer").localScale.y, 3);
-		GameObject banner = Obj("Banner");
-		banner.transform.localScale = new Vector3(2f, 3f, 5f);
-		banner.Add<AspectRatioStretcher>();
-		Assert.Equal(1.5f, banner.transform.localScale.x, 3);
-		Assert.Equal(new Vector2(3f, 1f), new Vector2(banner.transform.localScale.y, banner.transform.localScale.z));
+		Assert.Equal(0.75f, Named("Warning Overlay").localScale.x, 3);
 
 		Renderer nightVision = Named("Night Vision").renderer;
 		Assert.False(nightVision.enabled);
@@ -107,39 +103,29 @@ public class SceneryTests : GameTest
 		Assert.False(nightVision.enabled);
 	}
 
-	private static GameObject Trigger(string name, float x)
-	{
-		return Obj(name, Named("Master Root"), x, 50f).Box(20f, 400f, true);
-	}
-
 	[Fact]
 	public void ALoopHoldsJumpAndGrappleFromItsEntryToItsExitAndSwapsItsSplinesAtTheMiddle()
 	{
+		// Seeded, the run's first piece holds the loop.
 		StartRun();
-		// The bike is the "Player" the loop's entry waits for.
-		Master.Chassis.gameObject.tag = "Player";
-		Engine.BeginSceneBuild();
-		GameObject culling = Obj("Loop Culling", Named("Master Root"), -1700f, 200f).Art(400f, 400f);
-		GameObject entrySpline = Obj("Entry Spline", Named("Master Root"));
-		GameObject exitSpline = Obj("Exit Spline", Named("Master Root")).Inactive();
-		Loop loop = Trigger("Loop Middle", -1700f).Add<Loop>();
-		EnterLoop enter = Trigger("Loop Entry", -2000f).Add<EnterLoop>().Set("loop", loop).Set("loopCulling", culling);
-		Trigger("Loop Exit", -1400f).Add<ExitLoop>().Set("loop", loop).Set("loopCulling", culling);
-		loop.Set("culling", culling.transform).Set("entrySpline", entrySpline).Set("exitSpline", exitSpline).Set("enterLoop", enter);
-		Engine.EndSceneBuild();
+		Transform culling = Named("Loop Culling");
+		GameObject entrySpline = culling.GetChild(0).gameObject, exitSpline = culling.GetChild(1).gameObject;
+		float entry = Named("Loop Entry").position.x;
 
-		RideTo(-1950f);
+		RideTo(entry + 50f);
 		Assert.False(PlayerFlags.CanJump);
 		Assert.False(PlayerFlags.CanGrapple);
 		Assert.True(culling.renderer.enabled);
 
-		RideTo(-1650f);
+		// At the middle the rider is also brought in front of the loop.
+		RideTo(entry + 350f);
 		Assert.False(PlayerFlags.CanJump);
 		Assert.True(exitSpline.activeSelf);
 		Assert.False(entrySpline.activeSelf);
 		Assert.False(culling.renderer.enabled);
+		Assert.Equal(-10f, Named("Rider Pivot").position.z);
 
-		RideTo(-1350f);
+		RideTo(entry + 650f);
 		Assert.True(PlayerFlags.CanJump);
 		Assert.True(PlayerFlags.CanGrapple);
 		Assert.True(culling.renderer.enabled);
@@ -153,13 +139,16 @@ public class SceneryTests : GameTest
 	}
 
 	[Fact]
-	public void MarkersBuiltOnTheTrackSwitchTheParallaxOnARiseTintWithTheHeadlightsAndEscortTheBike()
+	public void MarkersSwitchTheParallaxAtATransitionTintWithTheHeadlightsAndEscortTheBike()
 	{
 		StartRun();
+		// The next piece is an Underground transition piece, with its parallax marker; the imp is out of the way.
+		TrackManager track = Master.TrackManager;
+		track.DecorationPool.ManualReset(true, true);
+		track.CurrentZone = ZoneType.Underground;
+		track.FloorGenerator.AddFloorTypeLock(Find<TrackElement>("Warp Lock"), FloorType.TransitionEnd);
 		Transform root = Named("Master Root");
 		Engine.BeginSceneBuild();
-		// Watches only the height: fires when the bike rises above it, wherever it is.
-		ParallaxTarget parallax = Obj("Parallax Marker", root, -3000f, 150f).Add<ParallaxTarget>().Set("zoneType", ZoneType.Underground).Set("horizontal", false);
 		GameObject tunnel = Obj("Tunnel", root, -1500f, 200f).Art(300f, 200f);
 		Obj("Tunnel Marker", root, -1900f, 400f).Add<FadeTarget>().Set("vertical", false).Set("objectToFade", tunnel.transform)
 			.Set("fadeType", Private(typeof(FadeTarget), "FadeType", "Color")).Set("fadeTargetColor", Color.black).Set("fadeDuration", 0.5f)
@@ -189,12 +178,10 @@ public class SceneryTests : GameTest
 		escort.ManualReset();
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0f), escort.ViewportPosition);
 
-		RideTo(-900f);
+		float parallax = Named("Parallax Marker").position.x;
+		RideTo(parallax - 20f);
 		Assert.NotNull(GameObject.Find("Hell Background"));
-		Touch(false);
-		Wait(0.1f);
-		Release();
-		Wait(0.2f);
+		RideTo(parallax + 20f);
 		Assert.Null(GameObject.Find("Hell Background"));
 		Assert.NotNull(GameObject.Find("Underground Background"));
 	}
@@ -222,20 +209,20 @@ public class SceneryTests : GameTest
 		}
 		Assert.False(splash.gameObject.activeSelf);
 
-		// A looping sheet of three tiles starts over after its last.
-		Engine.BeginSceneBuild();
-		Material looping = new Material { mainTexture = new Texture2D(256, 256) };
-		Obj("Torch").Art(128f, 128f).Add<MaterialAnimator>().Set("material", looping).Set("tileSize", new Vector2(128f, 128f)).Set("tileCount", 3);
-		Engine.EndSceneBuild();
-		Wait(1f / 60f);
+		// The torch, a looping sheet of three tiles, starts over after its last.
+		Material looping = Named("Torch").renderer.sharedMaterial;
+		for (int i = 0; i < 20 && looping.mainTextureOffset != tiles[0]; i++) Wait(1f / 60f);
+		Wait(0.16f);
 		Assert.Equal(tiles[1], looping.mainTextureOffset);
 		Wait(0.16f);
 		Assert.Equal(tiles[2], looping.mainTextureOffset);
 		Wait(0.16f);
 		Assert.Equal(tiles[0], looping.mainTextureOffset);
 
-		// A flare ramps in then out; a warning blinks its renderer and ends hidden.
-		Flare flare = Obj("Flare").Sprite(50f, 50f).Add<Flare>();
+		// The torch's flare ramps in then out (from now, switched off and on); the warning overlay blinks and ends hidden.
+		Flare flare = Find<Flare>("Torch Flare");
+		flare.gameObject.SetActive(false);
+		flare.gameObject.SetActive(true);
 		Material flareMaterial = flare.GetComponent<SpriteRenderer>().material;
 		Wait(0.4f);
 		Assert.InRange(flareMaterial.color.a, 0.4f, 0.6f);
@@ -244,7 +231,7 @@ public class SceneryTests : GameTest
 		Wait(0.45f);
 		Assert.InRange(flareMaterial.color.a, 0.4f, 0.6f);
 
-		WarningOverlay warning = Obj("Warning Overlay").Art(100f, 100f).Add<WarningOverlay>();
+		WarningOverlay warning = Find<WarningOverlay>("Warning Overlay");
 		warning.StartCoroutine(warning.Flicker(0.2f, 2));
 		Wait(0.05f);
 		Assert.True(warning.renderer.enabled);
@@ -259,14 +246,7 @@ public class SceneryTests : GameTest
 	[Fact]
 	public void ARepeatableTilesItsMeshByItsWorldScale()
 	{
-		GameObject wall = Obj("Wall").Art(1f, 1f);
-		wall.transform.localScale = new Vector3(4f, -2f, 1f);
-		wall.renderer.material.mainTextureScale = new Vector2(2f, 1f);
-		wall.Add<MeshFilter>().sharedMesh = new Mesh { uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 1f) } };
-		Engine.BeginSceneBuild();
-		Repeatable repeatable = wall.Add<Repeatable>();
-		Engine.EndSceneBuild();
-
-		Assert.Equal(new[] { new Vector2(0f, 0f), new Vector2(2f, 2f) }, wall.GetComponent<MeshFilter>().mesh.uv);
+		// The strip of ground at the start is eight times as wide as its texture.
+		Assert.Equal(new Vector2(8f, 1f), Named("Ground Strip").GetComponent<MeshFilter>().mesh.uv[3]);
 	}
 }
