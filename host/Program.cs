@@ -6,7 +6,7 @@
 //   click <GameObject>     mouse (and finger) down over that object's collider for a frame, then up
 //   key <button>           a named button down for one frame
 //   show                   the current scene, the player's mode, distance and souls, balances, the buttons on screen and
-//                          the visible texts
+//                          the visible texts and screen pictures
 using System;
 using System.Globalization;
 using System.Linq;
@@ -106,5 +106,7 @@ public static class Program
 			Console.WriteLine("text " + text.name + ": " + text.text);
 		foreach (GUIText text in Object.FindObjectsOfType<GUIText>().Where(t => t.enabled && t.gameObject.activeInHierarchy && t.text != ""))
 			Console.WriteLine("text " + text.name + ": " + text.text);
+		foreach (GUITexture texture in Object.FindObjectsOfType<GUITexture>().Where(t => t.enabled))
+			Console.WriteLine("picture " + texture.name);
 	}
 }
