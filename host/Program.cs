@@ -4,7 +4,6 @@
 //   touch left|right       a finger held on that half of the screen
 //   release                the finger lifted
 //   click <GameObject>     mouse (and finger) down over that object's collider for a frame, then up
-//   key <button>           a named button down for one frame
 //   show                   the current scene, the player's mode, distance and souls, balances, the buttons on screen and
 //                          the visible texts and screen pictures
 using System;
@@ -34,11 +33,6 @@ public static class Program
 				case "touch": Press(new Vector3(Screen.width * (argument == "left" ? 0.25f : 0.75f), Screen.height * 0.5f, 0f)); break;
 				case "release": Release(); break;
 				case "click": Click(argument); break;
-				case "key":
-					Input.SetButton(argument, true);
-					Engine.Step();
-					Input.SetButton(argument, false);
-					break;
 				case "show": Show(); break;
 				default: Console.WriteLine("Unknown command: " + words[0]); break;
 			}
