@@ -122,8 +122,8 @@ public class StoreTests : GameTest
 		Assert.True(Shown("Red Rider Unequip"));
 		Assert.False(Shown("Red Rider Equip"));
 		StartRun();
-		Wait(1);
-		Assert.EndsWith("_red", Player.Animation.CurrentClip);
+		Wait(2);
+		Assert.Equal("ride_red", Player.Animation.CurrentClip);
 	}
 
 	[Fact]
