@@ -190,6 +190,7 @@ public class SceneryTests : GameTest
 	public void SpriteSheetsStepThroughTheirTilesAndFlickersBlink()
 	{
 		StartRun();
+		Assert.False(Master.Chassis.Splash.gameObject.activeSelf);
 		// A one-shot sheet (as the bike's splash): four tiles of a 2 x 2 sheet, tinted, then hidden.
 		Engine.BeginSceneBuild();
 		Material sheet = new Material { mainTexture = new Texture2D(256, 256) };
