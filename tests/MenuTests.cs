@@ -22,6 +22,12 @@ public class MenuTests : GameTest
 
 	private static float Y(string name) { return GameObject.Find(name).transform.position.y; }
 
+	private static bool OnScreen(string name)
+	{
+		Vector3 point = Camera.main.WorldToViewportPoint(GameObject.Find(name).transform.position);
+		return point.x >= 0f && point.x <= 1f && point.y >= 0f && point.y <= 1f;
+	}
+
 	[Fact]
 	public void BootFillsTheBarPlaysTheMovieSignsInAndOpensTheMenu()
 	{
@@ -52,8 +58,11 @@ public class MenuTests : GameTest
 	public void MenuOpensAndClosesSectionsTogglesTheIndexAndPlaySlidesItAway()
 	{
 		float hiddenIndex = Y("Index Panel");
+		Assert.True(OnScreen("Index"));
+		Assert.False(OnScreen("Settings"));
 		Open("Index");
 		Assert.Equal(-hiddenIndex, Y("Index Panel"), 0);
+		Assert.True(OnScreen("Settings") && OnScreen("Store") && OnScreen("Index"));
 		Open("Index");
 		Assert.Equal(hiddenIndex, Y("Index Panel"), 0);
 
