@@ -73,7 +73,7 @@ public static class Program
 		Release();
 	}
 
-	private static bool OnScreen(Collider collider)
+	public static bool OnScreen(Collider collider)
 	{
 		Vector3 point = Scenes.CameraOf(collider.gameObject).WorldToViewportPoint(collider.bounds.center);
 		return point.x >= 0f && point.x <= 1f && point.y >= 0f && point.y <= 1f;

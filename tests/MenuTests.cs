@@ -22,11 +22,7 @@ public class MenuTests : GameTest
 
 	private static float Y(string name) { return GameObject.Find(name).transform.position.y; }
 
-	private static bool OnScreen(string name)
-	{
-		Vector3 point = Camera.main.WorldToViewportPoint(GameObject.Find(name).transform.position);
-		return point.x >= 0f && point.x <= 1f && point.y >= 0f && point.y <= 1f;
-	}
+	private static bool OnScreen(string name) { return Program.OnScreen(Find<Collider>(name)); }
 
 	[Fact]
 	public void BootFillsTheBarPlaysTheMovieSignsInAndOpensTheMenu()
