@@ -319,7 +319,11 @@ public static partial class Scenes
 			Piece<RightEdge>(zone + " Right Edge", floor, zone, FloorType.Straight, 2560f);
 			Piece<FallSegment>(zone + " Gap", floor, zone, FloorType.Fall, 400f, null);
 			if (zone == ZoneType.Hell)
-				Piece<SinkingSegment>("Hell Lava", floor, zone, FloorType.Fall, 400f, Tag.Lava).Set("color", Color.red).Set("audioType", AudioType.NullAudioType);
+			{
+				// Beside its solid box, the lava's surface: a trigger just above it that the chassis rolls into and splashes.
+				SinkingSegment lava = Piece<SinkingSegment>("Hell Lava", floor, zone, FloorType.Fall, 400f, Tag.Lava).Set("color", Color.red).Set("audioType", AudioType.NullAudioType);
+				lava.gameObject.Box(400f, 100f, true).GetComponents<BoxCollider>()[1].center = new Vector3(-100f, 10f, 0f);
+			}
 			else
 				Piece<FallSegment>(zone + " Gap 2", floor, zone, FloorType.Fall, 400f, null);
 			// A transition piece switches the parallax to its zone as the bike passes its marker.

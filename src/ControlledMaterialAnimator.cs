@@ -48,9 +48,10 @@ public class ControlledMaterialAnimator : MonoBehaviour {
 
     // Begin animation coroutine
     public void Play(Color color) {
-        // Tints every renderer sharing this material.
-        sharedMaterial.color = color;
+        // Plays first: a splash built hidden wakes as it is shown, and its Awake sets the shared
+        // material. Tints every renderer sharing this material.
         Play();
+        sharedMaterial.color = color;
     }
     
     public void Play() {

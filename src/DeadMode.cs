@@ -96,6 +96,7 @@ public class DeadMode : PlayerMode
         if (PlayerFlags.Dead)
             return;
         PlayerFlags.Dead = true;
+        this.RaiseOnPlayerDies();
         this.StartCoroutine(this.Die(1.0f, AudioType.Explosion));        
     }
 
@@ -146,6 +147,7 @@ public class DeadMode : PlayerMode
         if (PlayerFlags.Dead)
             yield break;
         PlayerFlags.Dead = true;
+        this.RaiseOnPlayerDies();
         float currentSpeed = this.PlayerController.CurrentSpeed;
         this.Chassis.Rigidbody.isKinematic = true;
         this.PlayerController.PlayAnimation(PlayerAnimationType.Sink, false, true);

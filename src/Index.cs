@@ -35,6 +35,10 @@ public class Index
 
 	private bool visible;
 
+	private IEnumerator slide;
+
+	private IEnumerator backgroundSlide;
+
 	#region Properties
 
 	protected Transform ToggleButton
@@ -107,7 +111,7 @@ public class Index
 
 	public IEnumerator SlideOffscreen()
 	{
-		yield return menu.StartCoroutine(Utils.Slide(toggleButton, offScreenPosition, 5.0f, 3.0f));
+		yield return Slide(offScreenPosition);
 	}
 
 	public IEnumerator SlideOnscreen()
@@ -117,7 +121,19 @@ public class Index
 			yield break;
 		}
 		
-		yield return menu.StartCoroutine(Utils.Slide(toggleButton, hiddenPosition, 5.0f, 3.0f));
+		yield return Slide(hiddenPosition);
+	}
+
+	// Stops the slides still running first, so the last one asked for wins and ends where it was sent.
+	private Coroutine Slide(Vector3 targetPosition)
+	{
+		if(slide != null)
+			menu.StopCoroutine(slide);
+		if(backgroundSlide != null)
+			menu.StopCoroutine(backgroundSlide);
+
+		slide = Utils.Slide(toggleButton, targetPosition, 5.0f, 3.0f);
+		return menu.StartCoroutine(slide);
 	}
 
 	private IEnumerator SlideWithoutMoving(Vector3 targetPosition, bool hiding = true)
@@ -155,9 +171,10 @@ public class Index
 	{
 		Vector3 targetPosition = visible ? visiblePosition : hiddenPosition;
 
-		menu.StartCoroutine(Utils.Slide(toggleButton, targetPosition, 5.0f, 3.0f));
+		Slide(targetPosition);
 
-		menu.StartCoroutine(SlideWithoutMoving(targetPosition, visible));
+		backgroundSlide = SlideWithoutMoving(targetPosition, visible);
+		menu.StartCoroutine(backgroundSlide);
 
 		// Any clicked index button is released on every open or close.
 		if(currentButton != null)

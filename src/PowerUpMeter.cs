@@ -29,7 +29,7 @@ public class PowerUpMeter : MonoBehaviour {
     /// <param name="powerUp"></param>
     public void Initialize(PowerUp powerUp) {
         this.powerUp = powerUp;
-        StartCoroutine(Deplete());
+        StartCoroutine("Deplete");
     }
 
     /// <summary>
@@ -62,6 +62,8 @@ public class PowerUpMeter : MonoBehaviour {
         // Unity's overloaded comparison makes this false once the meter object has been destroyed,
         // so a late call starts no coroutine on it.
         if (this != null) {
+            // A disposed meter no longer ends its power-up.
+            StopCoroutine("Deplete");
             StartCoroutine(Dispose(animate));
         }
     }

@@ -81,6 +81,14 @@ public class MenuTests : GameTest
 		Assert.False(Shown("Store Section"));
 		Assert.Equal(-tireShown, GameObject.Find("Section Tire").transform.position.x, 0);
 
+		// A quick second tap closes the index, and Play right after a close slides it away and starts the ride.
+		Click("Index");
+		Wait(0.3f);
+		Open("Index");
+		Assert.Equal(hiddenIndex, Y("Index Panel"), 0);
+		Open("Index");
+		Click("Index");
+		Wait(0.5f);
 		Transform logo = GameObject.Find("Logo").transform, index = GameObject.Find("Index Panel").transform;
 		Click("Play");
 		Wait(4);

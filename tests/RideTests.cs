@@ -203,26 +203,47 @@ public class RideTests : GameTest
 	[Fact]
 	public void DoubleSoulDoublesTheMultiplierFromItsCollectionUntilTheBikeDies()
 	{
+		Soomla.StoreInventory.GiveItem(StoreAssets.Instance.Revive.ItemId, 2);
+		LocalStoreInfo.UpdateBalances();
 		Ride();
 		PlaceAhead(Track.PowerUpPool.GetSpecific<PowerUpDoubleSoul>(), 300f);
 		Assert.Equal(1, Player.SoulMultiplier);
 		Assert.True(WaitUntil(() => Player.CurrentPowerUp != null, 2));
 		Wait(3);
 		Assert.Equal(2, Player.SoulMultiplier);
-		PlaceAhead(Track.ObstaclePool.GetSpecific<Destructible>(), 300f);
-		Assert.True(WaitUntil(() => PlayerFlags.Dead, 2));
-		Assert.Equal(1, Player.SoulMultiplier);
-		Assert.Null(Player.CurrentPowerUp);
-
-		// The ended power-up does not end again at the next death.
-		Wait(3);
-		Click("Ride Again");
-		Touch(false);
-		Release();
-		ClearTheWay();
-		Wait(2);
+		// The bike dies with the meter nearly run out; revived, it counts 1 a soul.
+		Wait(7);
 		Crash();
 		Assert.Equal(1, Player.SoulMultiplier);
+		Assert.Null(Player.CurrentPowerUp);
+		Assert.Equal(4, ReviveAndCountACluster());
+
+		// A fall ends it too.
+		PlaceAhead(Track.PowerUpPool.GetSpecific<PowerUpDoubleSoul>(), 300f);
+		Assert.True(WaitUntil(() => Player.SoulMultiplier == 2, 5));
+		LayFallPiece<FallSegment>();
+		Assert.True(WaitUntil(() => PlayerFlags.Dead, 10));
+		Assert.Equal(4, ReviveAndCountACluster());
+
+		// The ended power-up does not end again at the next death.
+		Crash();
+		Assert.Equal(1, Player.SoulMultiplier);
+	}
+
+	/// <summary>Revives the dead bike and, once the revive's turbo has landed, clears the way and counts a soul cluster.</summary>
+	private static int ReviveAndCountACluster()
+	{
+		Wait(2.5f);
+		Click("Revive");
+		Wait(5);
+		ClearTheWay();
+		Track.SoulClusterPool.ManualReset(true, true);
+		Track.FloorGenerator.LockPool(PoolType.SoulCluster);
+		Wait(2);
+		int souls = Player.SoulsCollected;
+		PlaceAhead(Track.SoulClusterPool.GetSpecific<SoulCluster>(), 400f);
+		Wait(1);
+		return Player.SoulsCollected - souls;
 	}
 
 	[Fact]
@@ -290,9 +311,12 @@ public class RideTests : GameTest
 		Ride();
 		LayFallPiece<SinkingSegment>();
 		Assert.True(WaitUntil(() => PlayerFlags.Dead, 10));
-		Assert.True(PlayerFlags.Sinking);
+		// The bike splashes once, in the lava's colour.
+		Assert.True(Master.Chassis.Splash.gameObject.activeSelf);
+		Assert.Equal(Color.red, Master.Chassis.Splash.renderer.sharedMaterial.color);
 		float y = Bike.y;
 		Wait(2);
+		Assert.False(Master.Chassis.Splash.gameObject.activeSelf);
 		Assert.True(Bike.y < y - 30f);
 		Assert.Equal(PlayerModeType.Dead, Player.GetCurrentMode());
 	}
