@@ -322,7 +322,8 @@ public static partial class Scenes
 			{
 				// Beside its solid box, the lava's surface: a trigger just above it that the chassis rolls into and splashes.
 				SinkingSegment lava = Piece<SinkingSegment>("Hell Lava", floor, zone, FloorType.Fall, 400f, Tag.Lava).Set("color", Color.red).Set("audioType", AudioType.NullAudioType);
-				lava.gameObject.Box(400f, 100f, true).GetComponents<BoxCollider>()[1].center = new Vector3(-100f, 10f, 0f);
+				BoxCollider solid = lava.GetComponent<BoxCollider>();
+				lava.gameObject.Box(solid.size.x, solid.size.y, true).GetComponents<BoxCollider>()[1].center = solid.center + new Vector3(0f, 10f, 0f);
 			}
 			else
 				Piece<FallSegment>(zone + " Gap 2", floor, zone, FloorType.Fall, 400f, null);
