@@ -93,18 +93,17 @@ public static class AlignAndDistribute2D
 			default:
 				break;
 			}
-		}
 
-		// Example: from 0, to 10 and five transforms give diff -2.5, so the other three land at
-		// 2.5, 5 and 7.5. With a single transform this is a float division by zero, which throws
-		// nothing, and nothing is moved.
-		float diff = (from - to) / (transformsToDistribute.Count - 1);
-		float add_to_last = diff;
+			// Each type is spaced over its own range, with its own step. Example: from 0, to 10
+			// and five transforms give diff -2.5, so the other three land at 2.5, 5 and 7.5. With a
+			// single transform this is a float division by zero, which throws nothing, and nothing
+			// is moved.
+			float diff = (from - to) / (transformsToDistribute.Count - 1);
+			float add_to_last = diff;
 
-		foreach(Transform transform in transformsToDistribute) {
-			foreach(AlignmentType type in alignmentTypes) {
+			foreach(Transform transform in transformsToDistribute) {
 
-				switch (type)
+				switch (alignmentType)
 				{
 				case AlignmentType.XTranslation:
 

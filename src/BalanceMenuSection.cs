@@ -14,6 +14,11 @@ public class BalanceMenuSection : MenuSection
 		Events.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
 	}
 
+	private void OnDestroy()
+	{
+		Events.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
+	}
+
 	private void OnCurrencyBalanceChanged(VirtualCurrency currency, int balance, int amountAdded)
 	{
 		this.balance.text = balance.ToString();

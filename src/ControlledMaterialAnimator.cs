@@ -67,7 +67,8 @@ public class ControlledMaterialAnimator : MonoBehaviour {
 
     // Overall animation
     IEnumerator Animate() {
-        lastUpdate = Time.time;
+        // Tile 0 shows at once, so no tile of a last run is seen first.
+        lastUpdate = float.MinValue;
         currentTile = 0;
 
         while(true) {
@@ -75,6 +76,12 @@ public class ControlledMaterialAnimator : MonoBehaviour {
                 // Rows count down from the top. With 4 columns and height 0.25, tile 5 gets offset
                 // (0.25, 0.5).
                 lastUpdate = Time.time;
+
+                // Hidden only once the last tile has been seen for its interval.
+                if(currentTile >= tileCount) {
+                    gameObject.SetActive(false);
+                    yield break;
+                }
 
                 // Translate texture
                 sharedMaterial.mainTextureOffset = new Vector2(
@@ -84,10 +91,6 @@ public class ControlledMaterialAnimator : MonoBehaviour {
 
                 // Increment tiles
                 currentTile++;
-                if(currentTile >= tileCount) {
-                    gameObject.SetActive(false);
-                    yield break;
-                }
             }
             yield return null;
         }

@@ -21,9 +21,6 @@ public class Fade : Singleton<Fade>
 		InOut,
 	}
 	
-	// declare your delegate
-	private Action onFadeFinishHandler;
-	
 	// the AlphaFade coroutine will fade the given object to the desired alpha by the specified amount of time;
 	// a callback method that returns void can be passed in and will be invoked when the fade is complete;
 	// the coroutine can also be yielded if you need to wait for the fade to finish before continuing
@@ -46,10 +43,6 @@ public class Fade : Singleton<Fade>
 		float t = 0; 
 		Type objectType = objectToFade.GetType();
 
-		// assign the callback to this method
-		if (onFadeFinish != null)
-			onFadeFinishHandler = onFadeFinish;
-		
 		while ( t < 1 )
 		{
 			// t goes from 0 to 1 over timer seconds; with timer 2 and a 0.02 s frame it gains 0.01
@@ -82,9 +75,9 @@ public class Fade : Singleton<Fade>
 			yield return null;
 		}
 		
-		// invoke the callback
-		if (onFadeFinishHandler != null)
-			onFadeFinishHandler();
+		// invoke this fade's own callback, so fades running at once keep theirs
+		if (onFadeFinish != null)
+			onFadeFinish();
 	}
 	
 	// ColorFade coroutine will fade the given object to the desired color by the specified amount of time;
@@ -103,10 +96,6 @@ public class Fade : Singleton<Fade>
 	
 		float t = 0; 
 		Type objectType = objectToFade.GetType();
-		
-		// assign the callback to this method
-		if (onFadeFinish != null)
-			onFadeFinishHandler = onFadeFinish;
 		
 		while ( t < 1 )
 		{
@@ -136,9 +125,9 @@ public class Fade : Singleton<Fade>
 			yield return null;
 		}
 		
-		// invoke the callback
-		if (onFadeFinishHandler != null)
-			onFadeFinishHandler();
+		// invoke this fade's own callback, so fades running at once keep theirs
+		if (onFadeFinish != null)
+			onFadeFinish();
 	}
 	
 	// ColorFade coroutine will fade the given object through the given colors

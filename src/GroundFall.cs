@@ -73,12 +73,11 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
       
         while (timeElapsed < duration)
         {
-            // Each half-shake adds only this frame's deltaTime, not timeGap, so the shake count
-            // depends on frame time.
-            timeElapsed += Time.deltaTime;
+            // Each half-shake counts the timeGap it waits, so the shake lasts about duration.
+            timeElapsed += timeGap;
                 ShakeGround(distance);
                 yield return new WaitForSeconds(timeGap);
-                timeElapsed += Time.deltaTime;
+                timeElapsed += timeGap;
                 ShakeGround(distance * -1);
                 yield return new WaitForSeconds(timeGap);
         }
@@ -98,6 +97,10 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
 
     public void ManualReset()
     {
+        // A shake or fall still running would move the blocks on after the reset.
+        StopAllCoroutines();
+        timeElapsed = 0;
+        timeElapsed2 = 0;
         for (int i = 0; i < blocks.Count; i++)
         {
             blocks[i].localPosition = defaultPos[i];

@@ -78,14 +78,14 @@ public class MasterSceneController : SceneController
 	}
 
 	/// <summary>
-	/// Keeps one instance; a duplicate destroys its own GameObject, yet Instance is still
-	/// reassigned to it below.
+	/// Keeps one instance; a duplicate destroys its own GameObject and leaves Instance as it was.
 	/// </summary>
 	protected override void Awake()
 	{
 		if (MasterSceneController.Instance != null && MasterSceneController.Instance != this)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
+			return;
 		}
 		MasterSceneController.Instance = this;
 		base.Awake();

@@ -46,10 +46,11 @@ public class MenuSceneController : SceneController
 	protected override void Awake()
 	{
 		base.Awake();
-		// A duplicate destroys its own GameObject, yet Instance is still reassigned to it below.
+		// A duplicate destroys its own GameObject and leaves Instance as it was.
 		if (MenuSceneController.Instance != null && MenuSceneController.Instance != this)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
+			return;
 		}
 		this.OpenSection = MenuSectionType.None;
 		MenuSceneController.Instance = this;

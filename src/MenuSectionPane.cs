@@ -92,9 +92,9 @@ public class MenuSectionPane
 		}
 		else
 		{
+			// Slides on as well, in case the slide of the last section was stopped short.
 			sectionsByType[CurrentSection].SetVisible(false);
-			CurrentSection = type;
-			sectionsByType[type].SetVisible(true);
+			menu.StartCoroutine(Show(type));
 		}
 	}
 

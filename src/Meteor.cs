@@ -37,6 +37,11 @@ public class Meteor : Obstacle
 
     private MainCamera mainCamera;
 
+    /// <summary>
+    /// Set while Fall holds back the spawns and the floor, until the meteor lands.
+    /// </summary>
+    private bool falling;
+
     #endregion
 
     #region Methods
@@ -102,7 +107,7 @@ public class Meteor : Obstacle
     {
         yield return new WaitForSeconds(10);
 
-        // A Fall still running here would otherwise keep the pools locked after release.
+        // A Fall still running here is stopped; OnDisable gives back what it held.
         StopCoroutine("Fall");
 
         base.Release();
@@ -119,6 +124,7 @@ public class Meteor : Obstacle
         FloorGenerator.LockPool(PoolType.Powerup);
 
         FloorGenerator.AddFloorTypeLock(this, FloorType.Straight);
+        falling = true;
 
         while (true)
         {
@@ -181,6 +187,7 @@ public class Meteor : Obstacle
         groundRenderer.enabled = true;
         explosionAnimator.Play();
 
+        falling = false;
         FloorGenerator.UnlockPool(PoolType.Obstacle);
         FloorGenerator.UnlockPool(PoolType.SoulCluster);
 
@@ -192,6 +199,23 @@ public class Meteor : Obstacle
         }
 
         FloorGenerator.RemoveFloorTypeLock(this);
+    }
+
+    /// <summary>
+    /// A fall stopped before it lands, as a release stops it, gives back the spawns and the floor.
+    /// </summary>
+    private void OnDisable()
+    {
+        if (falling)
+        {
+            falling = false;
+            FloorGenerator.UnlockPool(PoolType.Obstacle, PoolType.SoulCluster);
+            if (!PlayerFlags.PowerUpOngoing)
+            {
+                FloorGenerator.UnlockPool(PoolType.Powerup);
+            }
+            FloorGenerator.RemoveFloorTypeLock(this);
+        }
     }
 
     /// <summary>

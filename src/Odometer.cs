@@ -25,8 +25,8 @@ public class Odometer : MonoBehaviour
     private void Update()
     {
         // Integer part padded to five digits, e.g. 123.4 gives "00123"; the tenths go to
-        // lastDigit, here 4.
-        string distance = ((int) Distance).ToString("D5");
+        // lastDigit, here 4. Past 99999 it rolls over, as the five digits do.
+        string distance = ((int) Distance % 100000).ToString("D5");
         int lastDigit = (int) ((Distance % 1) * 10);
         // Walks from the rightmost digit so each digit receives the number of the one to its
         // right.

@@ -263,13 +263,13 @@ public class PlayerController : MonoBehaviour
     public int SoulsCollected
     {
         get { return soulsCollected; }
-        // Adds the new total, not the change, to the social soul count. guiData must already be
-        // assigned, which ManualReset does just before it sets this to zero.
+        // Adds the change to the social soul count; setting it back to zero takes nothing away.
+        // guiData must already be assigned, which ManualReset does just before it sets this to zero.
         set
         {
+            Singleton<SocialController>.Instance.SoulCount += Mathf.Max(0, value - soulsCollected);
             soulsCollected = value;
             guiData.CurrentSoulsHUD.text = SoulsCollected.ToString();
-            Singleton<SocialController>.Instance.SoulCount += value;
         }
     }
 

@@ -503,8 +503,8 @@ public abstract class PlayerMode : MonoBehaviour
                 }
 
                 // The front gets 15 units more tolerance than the rear before it counts as near
-                // the ground.
-                frontNearGround = frontHit.distance <= DistanceToBase + GroundedDistance + 15f;
+                // the ground, past the 30 units its ray starts above the wheel.
+                frontNearGround = frontHit.distance <= DistanceToBase + GroundedDistance + 45f;
             }
         }
 

@@ -69,7 +69,7 @@ public abstract class PowerUp : FloorEntity
 		if(!Collected || force)
 		{
 			PlayerController.GetComponent<DeadMode>().OnPlayerDies -= Deactivate;
-			FloorGenerator.UnlockPool(PoolType.Obstacle);
+			FloorGenerator.UnlockPool(PoolType.Powerup);
 			FloorGenerator.RemoveFloorTypeLock(this);
 
 			TrackManager.PowerUpPool.Add(this);
@@ -238,7 +238,7 @@ public abstract class PowerUp : FloorEntity
 		PlayerFlags.PowerUpOngoing = false;
 		PlayerController.CurrentPowerUp = null;
 		
-		FloorGenerator.UnlockPool(PoolType.Obstacle);
+		FloorGenerator.UnlockPool(PoolType.Powerup);
 		FloorGenerator.RemoveFloorTypeLock(this);
 
 		TrackManager.PowerUpPool.Add(this);

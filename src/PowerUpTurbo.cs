@@ -169,6 +169,7 @@ public class PowerUpTurbo : PowerUp {
 
         // Land on treads.
         PlayerFlags.Wrecking = false;
+        Chassis.CanGoThroughThings = false;
         PlayerFlags.CanRotateAutomatically = true;
 
         ReleaseObjects();

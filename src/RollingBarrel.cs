@@ -209,7 +209,7 @@ public class RollingBarrel : Obstacle
         // Never ends by itself; it stops only when removed from the camera's late-updaters.
         while (true)
         {
-            barrel.SetLocalX(top.localPosition.x - Time.deltaTime*400);
+            barrel.SetLocalX(barrel.localPosition.x - Time.deltaTime*400);
             top.SetLocalEulerZ(top.localEulerAngles.z + Time.deltaTime*400);
 
             yield return null;

@@ -40,12 +40,12 @@ public class SceneManager : Singleton<SceneManager>
 	}
 
 	/// <summary>
-	/// Deactivates the current scene first, so two controllers are never active at once. Throws
-	/// when CurrentScene was never registered.
+	/// Deactivates the current scene first, so two controllers are never active at once; a scene
+	/// loaded from scratch has no controller to deactivate.
 	/// </summary>
 	private void _Activate(SceneType scene)
 	{
-		if (this.CurrentScene != SceneType.None)
+		if (this.controllers.ContainsKey(this.CurrentScene))
 		{
 			this.controllers[this.CurrentScene].Deactivate();
 		}

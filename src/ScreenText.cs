@@ -130,6 +130,13 @@ public class ScreenText : MonoBehaviour
 		solid.text = text;
 		outline.text = text;
 
+		// The last message's sprite goes with it, as its stopped fade would have hidden it.
+		if(textureTransform != null)
+		{
+			textureTransform.renderer.enabled = false;
+			textureTransform = null;
+		}
+
 		if(animator == null)
 		{
 			spriteMaterial = null;

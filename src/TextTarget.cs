@@ -66,7 +66,7 @@ public class TextTarget : FloorEntity
 		base.Start();
 		screenText = MasterSceneController.Instance.GUIData.ScreenText;
 		animator = GetComponentInChildren<Animator>();
-		spriteRenderer = animator.GetComponent<SpriteRenderer>();
+		spriteRenderer = animator != null ? animator.GetComponent<SpriteRenderer>() : null;
 		chassis = MasterSceneController.Instance.Chassis;
 	}
 

@@ -48,8 +48,7 @@ public class TouchHandler : InputHandler
 
     private void Start()
     {
-        // Uses the display resolution width, not the window width, so the split is half that
-        // resolution.
-        screenRadius = Screen.currentResolution.width / 2;
+        // Touches come in the window's pixels, so the split is half the window width.
+        screenRadius = Screen.width / 2;
     }
 }

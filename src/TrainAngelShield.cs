@@ -187,6 +187,7 @@ public class TrainAngelShield : Destructible
 		angel.localPosition = defaultAngelPosition;
 		mainCamera.RemoveLateUpdater(fallEnumerator);
 		StopCoroutine("Collect");
+		StopCoroutine("Die");
 	}
 
 	protected override void OnWreckFailed()

@@ -31,7 +31,7 @@ public class TransitionMiddle : FloorSegment
 
 	public override void Release(bool force = false)
 	{
-		base.Release(false);
+		base.Release(force);
 		StopCoroutine("WaitForCamera");
 	}
 

@@ -25,7 +25,7 @@ public class ZoneEntity : TrackElement
 
 	public override void Release(bool force = false)
 	{
-		base.Release();
+		base.Release(force);
 		TrackManager.ZoneEntityPool.Add(this);
 	}
 }

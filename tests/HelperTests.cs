@@ -98,6 +98,12 @@ public class HelperTests : GameTest
 		Assert.Same(row[4], AlignAndDistribute2D.FindFurthestTransformFrom(row[0], row));
 		AlignAndDistribute2D.Distribute2D(row, null, AlignmentType.XTranslation);
 		Assert.Equal(new[] { 0f, 2.5f, 5f, 7.5f, 10f }, row.Select(t => t.position.x));
+
+		// Two types at once: each over its own range.
+		row[4].SetY(5f);
+		AlignAndDistribute2D.Distribute2D(row, null, AlignmentType.YTranslation, AlignmentType.XTranslation);
+		Assert.Equal(new[] { 1f, 2f, 3f, 4f, 5f }, row.Select(t => t.position.y));
+		Assert.Equal(new[] { 0f, 2.5f, 5f, 7.5f, 10f }, row.Select(t => t.position.x));
 	}
 
 	[Fact]

@@ -48,6 +48,18 @@ public class MenuTests : GameTest
 		Assert.Equal(SceneType.Menu, CurrentScene);
 		Assert.True(MenuSceneController.Instance.gameObject.activeInHierarchy);
 		Assert.True(Shown("Play"));
+
+		// A scene controller that wakes a second time destroys itself and leaves the first in charge.
+		MenuSceneController menu = MenuSceneController.Instance;
+		MasterSceneController master = MasterSceneController.Instance;
+		Engine.BeginSceneBuild();
+		new GameObject("Menu Copy").AddComponent<MenuSceneController>().Set("mainSceneCamera", menu.MainSceneCamera);
+		new GameObject("Master Copy").AddComponent<MasterSceneController>();
+		Engine.EndSceneBuild();
+		Wait(0.1f);
+		Assert.Null(GameObject.Find("Menu Copy"));
+		Assert.Same(menu, MenuSceneController.Instance);
+		Assert.Same(master, MasterSceneController.Instance);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,13 @@ public class RideTests : GameTest
 	}
 
 	private static string SoulsHud { get { return Find<GUIText>("Souls HUD").text; } }
+
+	/// <summary>Whether the generator holds the pool back, as it does while the pool is locked.</summary>
+	private static bool Locked(PoolType pool)
+	{
+		FieldInfo field = typeof(FloorGenerator).GetField("lockedPools", BindingFlags.NonPublic | BindingFlags.Instance);
+		return ((HashSet<PoolType>)field.GetValue(Track.FloorGenerator)).Contains(pool);
+	}
 
 	[Fact]
 	public void RideStartsWithAWheelieAndLaysAnEndlessTrackZoneByZone()
@@ -170,6 +178,7 @@ public class RideTests : GameTest
 	public void SoulsCollectedCountOnTheHudTimesTheMultiplier()
 	{
 		Ride();
+		int socialSouls = Singleton<SocialController>.Instance.SoulCount;
 		PlaceAhead(Track.SoulClusterPool.GetSpecific<SoulCluster>(), 400f);
 		Wait(1);
 		Assert.Equal("4", SoulsHud);
@@ -178,6 +187,7 @@ public class RideTests : GameTest
 		Wait(1);
 		Assert.Equal("12", SoulsHud);
 		Assert.Equal(12, Player.SoulsCollected);
+		Assert.Equal(socialSouls + 12, Singleton<SocialController>.Instance.SoulCount);
 	}
 
 	[Fact]
@@ -195,7 +205,11 @@ public class RideTests : GameTest
 		Wait(4);
 		Assert.Null(GameObject.Find("Power Up Meter(Clone)"));
 		Assert.False(PlayerFlags.Wrecking);
+		Assert.False(Master.Chassis.CanGoThroughThings);
 		Assert.True(Player.CurrentSpeed < speed * 1.5f);
+		// Ended, it lets power-ups be laid again, and leaves the obstacles locked as the test locked them.
+		Assert.False(Locked(PoolType.Powerup));
+		Assert.True(Locked(PoolType.Obstacle));
 		// Ended, it is not ended again when the bike dies.
 		Assert.DoesNotContain("couldn't be started", Printed(Crash));
 	}
@@ -273,6 +287,36 @@ public class RideTests : GameTest
 		Assert.Equal(PlayerModeType.Dead, Player.GetCurrentMode());
 		Assert.Equal(0f, Player.CurrentSpeed);
 		Assert.Contains(Player.Animation.CurrentClip, new[] { "soul_gameover", "dead_thread" });
+	}
+
+	[Fact]
+	public void ADroppedBarrelFallsThenRollsOnTowardTheBike()
+	{
+		Ride();
+		Obstacle barrel = PlaceAhead(Track.ObstaclePool.GetSpecific<RollingBarrel>(), 1500f, 500f);
+		barrel.Drop();
+		Wait(1.2f);
+		Transform body = barrel.Transform.GetChild(0);
+		float x = body.localPosition.x;
+		Wait(0.5f);
+		Assert.True(body.localPosition.x < x - 150f);
+	}
+
+	[Fact]
+	public void AWreckedAngelShieldUsedAgainAtOnceComesBackWhole()
+	{
+		Ride();
+		Obstacle shield = PlaceAhead(Track.ObstaclePool.GetSpecific<TrainAngelShield>(), 800f, 300f);
+		shield.Drop();
+		Wait(1.2f);
+		int obstacles = Singleton<SocialController>.Instance.ObstacleCount;
+		Touch(true);
+		Release();
+		Assert.True(WaitUntil(() => Singleton<SocialController>.Instance.ObstacleCount > obstacles, 2));
+		shield.ManualReset();
+		shield.Activate();
+		Wait(1);
+		Assert.Equal(1f, Find<SpriteRenderer>("Angel").color.a);
 	}
 
 	[Fact]
@@ -440,6 +484,21 @@ public class RideTests : GameTest
 		Assert.True(PlayerFlags.CanCollide);
 		Assert.True(Master.Chassis.FullTravelledDistance > distance + 20f);
 		Assert.Null(GameObject.Find("Game Over"));
+	}
+
+	[Fact]
+	public void AMeteorStillToFallHoldsTheSoulsBackUntilTheReviveClearsIt()
+	{
+		Soomla.StoreInventory.GiveItem(StoreAssets.Instance.Revive.ItemId, 1);
+		LocalStoreInfo.UpdateBalances();
+		Ride();
+		PlaceAhead(Track.ObstaclePool.GetSpecific<Meteor>(), 6000f);
+		Assert.True(Locked(PoolType.SoulCluster));
+		Crash();
+		Wait(2.5f);
+		Click("Revive");
+		Wait(5);
+		Assert.False(Locked(PoolType.SoulCluster));
 	}
 
 	[Fact]

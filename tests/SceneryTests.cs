@@ -57,6 +57,18 @@ public class SceneryTests : GameTest
 		Wait(0.1f);
 		Assert.Equal("Jump!", tip.text);
 		Assert.Equal("Jump!", Named("Screen Text Outline").guiText.text);
+		Renderer tipSprite = Named("Jump Tip Sprite").renderer;
+		Assert.True(tipSprite.enabled);
+
+		// A tip with no sprite next: its text takes the place of the last, whose sprite goes with it.
+		Engine.BeginSceneBuild();
+		TextTarget plainTip = Obj("Plain Tip", Named("Master Root"), BikeX + 50f).Add<TextTarget>().Set("allowedZones", new[] { ZoneType.Hell })
+			.Set("allowedFloorTypes", new[] { FloorType.Straight }).Set("addToPool", false).Set("text", "Go!");
+		Engine.EndSceneBuild();
+		plainTip.Activate();
+		Wait(0.2f);
+		Assert.Equal("Go!", tip.text);
+		Assert.False(tipSprite.enabled);
 
 		// Past their markers: the ground shakes then falls, the sign fades in, the passer-by runs off to the right.
 		Transform block = Named("Block A");
@@ -64,9 +76,12 @@ public class SceneryTests : GameTest
 		Transform person = Named("Passer-by");
 		float personX = person.position.x;
 		RideTo(Named("Trigger Marker").position.x + 20f);
+		// The ground shakes in place for its half second, then falls.
+		Wait(0.3f);
+		Assert.InRange(block.position.y, blockY - 1f, blockY + 3f);
 		RideTo(Named("Fade Marker").position.x + 20f);
 		Assert.True(sign.enabled);
-		Assert.Equal(blockY, block.position.y, 0);
+		Assert.True(block.position.y < blockY - 20f);
 		RideTo(Named("Person Trigger Marker").position.x + 20f);
 		Wait(0.3f);
 		Assert.InRange(sign.material.color.a, 0.3f, 0.7f);
@@ -75,6 +90,10 @@ public class SceneryTests : GameTest
 		Assert.InRange(person.position.x, personX + 1f, personX + 150f);
 		Wait(0.5f);
 		Assert.True(block.position.y < blockY - 100f);
+		// Reset with its piece while it still falls, the ground stays where it was laid.
+		Find<GroundFall>("Crumbling Ground").ManualReset();
+		Wait(0.2f);
+		Assert.Equal(blockY, block.position.y, 0);
 		Assert.Equal("", tip.text);
 		Assert.NotEqual(lampOpacity, lamp.color.a);
 	}
@@ -153,6 +172,8 @@ public class SceneryTests : GameTest
 		Obj("Tunnel Marker", root, -1900f, 400f).Add<FadeTarget>().Set("vertical", false).Set("objectToFade", tunnel.transform)
 			.Set("fadeType", Private(typeof(FadeTarget), "FadeType", "Color")).Set("fadeTargetColor", Color.black).Set("fadeDuration", 0.5f)
 			.Set("fadeFinishAction", Private(typeof(FadeTarget), "FadeFinishAction", "ToggleHeadlight"));
+		// A slower fade with no finish action starts just after the tunnel's and runs past its end.
+		Obj("Sign Marker", root, -1870f, 400f).Add<FadeTarget>().Set("objectToFade", Obj("Sign", root, -1500f, 400f).Art(100f, 100f).transform).Set("fadeDuration", 1f);
 		CameraTarget escort = Obj("Camera Marker", root, -3000f, 0f).Add<CameraTarget>().Set("viewportPosition", new Vector3(0.5f, 0.5f, 0f));
 		Engine.EndSceneBuild();
 		Wait(1f / 60f);
@@ -205,10 +226,15 @@ public class SceneryTests : GameTest
 		Vector2[] tiles = { new Vector2(0f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0f, 0f), new Vector2(0.5f, 0f) };
 		for (int i = 0; i < 4; i++)
 		{
-			Wait(0.16f);
+			// Each tile, the last too, is seen for its interval.
 			Assert.Equal(tiles[i], sheet.mainTextureOffset);
+			Assert.True(splash.gameObject.activeSelf);
+			Wait(0.16f);
 		}
 		Assert.False(splash.gameObject.activeSelf);
+		// Played again, it starts at once on its first tile.
+		splash.Play();
+		Assert.Equal(tiles[0], sheet.mainTextureOffset);
 
 		// The torch, a looping sheet of three tiles, starts over after its last.
 		Material looping = Named("Torch").renderer.sharedMaterial;
