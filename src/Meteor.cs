@@ -187,6 +187,15 @@ public class Meteor : Obstacle
         groundRenderer.enabled = true;
         explosionAnimator.Play();
 
+        GiveBackSpawns();
+    }
+
+    /// <summary>
+    /// Gives back the spawns and the floor that Fall holds, when the meteor lands or its fall is
+    /// stopped.
+    /// </summary>
+    private void GiveBackSpawns()
+    {
         falling = false;
         FloorGenerator.UnlockPool(PoolType.Obstacle);
         FloorGenerator.UnlockPool(PoolType.SoulCluster);
@@ -208,13 +217,7 @@ public class Meteor : Obstacle
     {
         if (falling)
         {
-            falling = false;
-            FloorGenerator.UnlockPool(PoolType.Obstacle, PoolType.SoulCluster);
-            if (!PlayerFlags.PowerUpOngoing)
-            {
-                FloorGenerator.UnlockPool(PoolType.Powerup);
-            }
-            FloorGenerator.RemoveFloorTypeLock(this);
+            GiveBackSpawns();
         }
     }
 

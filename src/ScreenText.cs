@@ -73,6 +73,11 @@ public class ScreenText : MonoBehaviour
 		solid.text = string.Empty;
 		outline.text = string.Empty;
 
+		HideSprite();
+	}
+
+	private void HideSprite()
+	{
 		if(textureTransform != null)
 		{
 			textureTransform.renderer.enabled = false;
@@ -131,11 +136,7 @@ public class ScreenText : MonoBehaviour
 		outline.text = text;
 
 		// The last message's sprite goes with it, as its stopped fade would have hidden it.
-		if(textureTransform != null)
-		{
-			textureTransform.renderer.enabled = false;
-			textureTransform = null;
-		}
+		HideSprite();
 
 		if(animator == null)
 		{
