@@ -6,14 +6,14 @@ public class FallSegment : FloorSegment
 		// Only when SegmentIterations + 2 is a multiple of 3, with no scripted sequence running,
 		// does a fall helper appear here, for example at iterations 1, 4, 7.
 		int segmentIterations = FloorGenerator.SegmentIterations + 2;
-		if (!(FloorGenerator.ScriptedSequence != null) && segmentIterations % 3 == 0)
+		if (FloorGenerator.ScriptedSequence == null && segmentIterations % 3 == 0)
 		{
-			FallHelper random = TrackManager.FallHelperPool.GetRandom(CurrentKey);
-			if (random != null)
+			FallHelper fallHelper = TrackManager.FallHelperPool.GetRandom(CurrentKey);
+			if (fallHelper != null)
 			{
-				random.Activate();
-				random.transform.SetX(base.transform.position.x);
-				FloorEntities.Add(random);
+				fallHelper.Activate();
+				fallHelper.transform.SetX(base.transform.position.x);
+				FloorEntities.Add(fallHelper);
 			}
 		}
 	}

@@ -189,13 +189,11 @@ public class MasterGUIData
 		this.Odometer.gameObject.SetActive(visible);
 		this.CurrentSoulsHUD.enabled = visible;
 		this.CurrentSoulsImgHUD.enabled = visible;
-		Touchable[] array = this.multiplierButtons;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Touchable touchable in this.multiplierButtons)
 		{
-			Touchable touchable = array[i];
 			// Hiding always hides the multiplier buttons; showing restores only those whose own
 			// Visible flag is set.
-			touchable.gameObject.SetActive((!visible) ? visible : touchable.Visible);
+			touchable.gameObject.SetActive(visible && touchable.Visible);
 		}
 		// The revive button is only ever hidden here, never shown; showing it is handled
 		// elsewhere.

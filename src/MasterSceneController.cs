@@ -105,7 +105,6 @@ public class MasterSceneController : SceneController
 	{
 		yield return null;
 		this.TrackManager.Resume();
-		yield break;
 	}
 
 	/// <summary>
@@ -127,14 +126,9 @@ public class MasterSceneController : SceneController
 		this.GUIData.SetIngameVisibility(true);
 		this.GUIData.Tutorial.SetActive(false);
 		this.PlayerController.Wheelie();
-		Touchable[] multiplierButtons = this.GUIData.MultiplierButtons;
-		int i = 0;
-		int num = multiplierButtons.Length;
-		while (i < num)
+		foreach (Touchable touchable in this.GUIData.MultiplierButtons)
 		{
-			Touchable touchable = multiplierButtons[i];
 			touchable.Activate();
-			i++;
 		}
 	}
 

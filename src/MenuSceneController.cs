@@ -35,11 +35,9 @@ public class MenuSceneController : SceneController
 		{
 			MasterSceneController.Instance.Preview();
 		}
-		GameObject[] array = this.everyplayUIElements;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject uiElement in this.everyplayUIElements)
 		{
-			GameObject gameObject = array[i];
-			gameObject.SetActive(false);
+			uiElement.SetActive(false);
 		}
 	}
 

@@ -19,7 +19,7 @@ public class ProgrammableButton : MonoBehaviour
     private void HandleButton1()
     {
         // Spawns at a random offset within ±500 units on x and y.
-        var instance = prefab.InstantiatePrefab<Transform>(prefabParent, new Vector3(Random.Range(-500f, 500f), Random.Range(-500f, 500f), 0));
+        prefab.InstantiatePrefab<Transform>(prefabParent, new Vector3(Random.Range(-500f, 500f), Random.Range(-500f, 500f), 0));
         // The soul meter text must hold a plain integer, otherwise Parse throws.
         soulMeter.text = (int.Parse(soulMeter.text) + 46).ToString();
     }

@@ -20,43 +20,39 @@ public class RandomSceneElement : MonoBehaviour, IResettable
 	/// Moves the spawned object so its SpawnPivot lands on this element's pivot; with no
 	/// SceneElement or pivot it is simply placed at this transform.
 	/// </summary>
-	private void AlignPivots(Transform transform)
+	private void AlignPivots(Transform spawned)
 	{
-		SceneElement sceneElement = transform.GetComponent<SceneElement>();
+		SceneElement sceneElement = spawned.GetComponent<SceneElement>();
 		if (sceneElement != null && sceneElement.SpawnPivot != null)
 		{
-			Vector3 position = sceneElement.SpawnPivot.position;
-			Vector3 b = this.spawnPivot.position - position;
-			transform.position += b;
+			Vector3 offset = this.spawnPivot.position - sceneElement.SpawnPivot.position;
+			spawned.position += offset;
 		}
 		else
 		{
-			transform.position = base.transform.position;
+			spawned.position = base.transform.position;
 		}
 	}
 
 	/// <summary>
 	/// Colliders are turned off so a non-interactive element is decoration only.
 	/// </summary>
-	private void DisableColliders(Transform transform)
+	private void DisableColliders(Transform spawned)
 	{
-		Collider[] componentsInChildren = transform.GetComponentsInChildren<Collider>();
-		Collider[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Collider collider in spawned.GetComponentsInChildren<Collider>())
 		{
-			Collider collider = array[i];
 			collider.enabled = false;
 		}
 	}
 
 	private void Initialize()
 	{
-		Transform transform = this.SpawnRandom();
-		if (transform != null)
+		Transform spawned = this.SpawnRandom();
+		if (spawned != null)
 		{
 			if (!this.interactible)
 			{
-				this.DisableColliders(transform);
+				this.DisableColliders(spawned);
 			}
 		}
 	}
@@ -82,30 +78,29 @@ public class RandomSceneElement : MonoBehaviour, IResettable
 	{
 		if (this.candidates.Length > 0)
 		{
-			int num = UnityEngine.Random.Range(0, this.candidates.Length);
-			Transform prefab = this.candidates[num];
-			Transform transform = prefab.InstantiatePrefab(base.transform, default(Vector3));
+			int index = UnityEngine.Random.Range(0, this.candidates.Length);
+			Transform prefab = this.candidates[index];
+			Transform spawned = prefab.InstantiatePrefab(base.transform, default(Vector3));
 			// A nested RandomSceneElement would randomize itself, so it is refused, but the
 			// spawned instance is still left in place.
-			RandomSceneElement component = transform.GetComponent<RandomSceneElement>();
-			if (component != null)
+			if (spawned.GetComponent<RandomSceneElement>() != null)
 			{
 				Debug.LogError("Candidate for RandomSceneElement " + this + " is also a RandomSceneElement");
 				return null;
 			}
-			this.AlignPivots(transform);
+			this.AlignPivots(spawned);
 			// Forces X scale to 1, undoing any flip inherited from the prefab.
-			transform.SetLocalScaleX(1f);
-			transform.gameObject.SetActive(true);
-			transform.gameObject.layer = base.gameObject.layer;
+			spawned.SetLocalScaleX(1f);
+			spawned.gameObject.SetActive(true);
+			spawned.gameObject.layer = base.gameObject.layer;
 			// This object's own renderer acts as the placeholder; it is hidden once a real
 			// candidate is shown.
 			base.renderer.enabled = false;
-			return transform;
+			return spawned;
 		}
-		string text = "No candidates found for RandomSceneElement: " + this;
-		text = text + " on " + this + ", child of " + base.transform.parent;
-		Debug.LogWarning(text);
+		string message = "No candidates found for RandomSceneElement: " + this;
+		message = message + " on " + this + ", child of " + base.transform.parent;
+		Debug.LogWarning(message);
 		return null;
 	}
 

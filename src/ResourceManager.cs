@@ -14,10 +14,6 @@ public class ResourceManager
 
 	public static readonly string TrackSegmentRoot = "Track Segments";
 
-	public ResourceManager()
-	{
-	}
-
 	/// <summary>
 	/// Builds a path list per enum value from generated text manifests under Resources; every enum
 	/// value gets a key, even with no folder listed.
@@ -26,53 +22,35 @@ public class ResourceManager
 	{
 		Dictionary<TEnum, List<string>> dictionary = new Dictionary<TEnum, List<string>>();
 		TEnum[] values = (TEnum[])Enum.GetValues(typeof(TEnum));
-		for (int i = 0; i < values.Length; i++)
+		foreach (TEnum value in values)
 		{
-			TEnum key = values[i];
-			dictionary[key] = new List<string>();
+			dictionary[value] = new List<string>();
 		}
-		string text = root + "/" + ResourceManager.Folders;
+		string path = root + "/" + ResourceManager.Folders;
 		// The Folders manifest lists one subfolder name per line, and each name must parse as a
 		// TEnum value.
-		string text2 = Resources.Load<TextAsset>(text).text;
-		string[] array = text2.ToLineArray();
-		int j = 0;
-		int num = array.Length;
-		while (j < num)
+		string[] folderNames = Resources.Load<TextAsset>(path).text.ToLineArray();
+		foreach (string folderName in folderNames)
 		{
-			string text3 = array[j];
 			try
 			{
 				// Enum.Parse throws ArgumentException for a name not in TEnum; the catch below
 				// logs it and skips that folder instead of aborting the whole load.
-				TEnum key2 = (TEnum)((object)Enum.Parse(typeof(TEnum), text3));
-				text = root + "/" + text3 + "/";
-				string text4 = Resources.Load<TextAsset>(text + ResourceManager.Files).text;
-				string[] array2 = text4.ToLineArray();
-				int k = 0;
-				int num2 = array2.Length;
-				while (k < num2)
+				TEnum key = (TEnum)Enum.Parse(typeof(TEnum), folderName);
+				path = root + "/" + folderName + "/";
+				string[] fileNames = Resources.Load<TextAsset>(path + ResourceManager.Files).text.ToLineArray();
+				foreach (string fileName in fileNames)
 				{
-					string str = array2[k];
 					// Paths stay relative to Resources with the extension removed, because
 					// Resources.Load takes paths without extensions.
-					dictionary[key2].Add(text + str.Replace(".prefab", string.Empty));
-					k++;
+					dictionary[key].Add(path + fileName.Replace(".prefab", string.Empty));
 				}
 			}
 			catch (ArgumentException ex)
 			{
 				// The message always names TrackSegmentTag, whatever TEnum is.
-				Debug.Log(string.Concat(new object[]
-				{
-					typeof(TrackSegmentTag),
-					" does not contain: ",
-					text3,
-					"\n",
-					ex.Message
-				}));
+				Debug.Log(typeof(TrackSegmentTag) + " does not contain: " + folderName + "\n" + ex.Message);
 			}
-			j++;
 		}
 		return dictionary;
 	}
@@ -84,8 +62,8 @@ public class ResourceManager
 	public static string[] GetSprites(string folder)
 	{
 		string path = folder + "/";
-		string text = Resources.Load<TextAsset>(path + ResourceManager.Files).text;
-		return text.Replace(".png", string.Empty).ToLineArray();
+		string fileList = Resources.Load<TextAsset>(path + ResourceManager.Files).text;
+		return fileList.Replace(".png", string.Empty).ToLineArray();
 	}
 
 	/// <summary>
@@ -93,9 +71,9 @@ public class ResourceManager
 	/// </summary>
 	public static T Instantiate<T>(string path, Transform parent, Vector3 localPosition = default(Vector3)) where T : Component
 	{
-		GameObject gameObject = Resources.Load<GameObject>(path);
-		GameObject gameObject2 = gameObject.InstantiatePrefab(parent, localPosition);
-		return gameObject2.GetComponent<T>();
+		GameObject prefab = Resources.Load<GameObject>(path);
+		GameObject instance = prefab.InstantiatePrefab(parent, localPosition);
+		return instance.GetComponent<T>();
 	}
 
 	public static void PlayMovie(string filename)

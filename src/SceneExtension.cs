@@ -11,10 +11,10 @@ public static class SceneExtension
 	public static string GetDescription(this SceneType scene)
 	{
 		FieldInfo field = scene.GetType().GetField(scene.ToString());
-		DescriptionAttribute[] array = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
-		if (array != null && array.Length > 0)
+		DescriptionAttribute[] attributes = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
+		if (attributes != null && attributes.Length > 0)
 		{
-			return array[0].Description;
+			return attributes[0].Description;
 		}
 		return scene.ToString();
 	}

@@ -90,29 +90,26 @@ public class SceneManager : Singleton<SceneManager>
 	/// </summary>
 	public static Scene GetValueFromDescription<Scene>(string description)
 	{
-		Type typeFromHandle = typeof(Scene);
-		if (!typeFromHandle.IsEnum)
+		Type type = typeof(Scene);
+		if (!type.IsEnum)
 		{
 			throw new InvalidOperationException();
 		}
 		// GetFields also returns only the public static enum members here, since public instance
 		// value__ is skipped by having no attribute and an unmatching name.
-		FieldInfo[] fields = typeFromHandle.GetFields();
-		FieldInfo[] array = fields;
-		for (int i = 0; i < array.Length; i++)
+		foreach (FieldInfo fieldInfo in type.GetFields())
 		{
-			FieldInfo fieldInfo = array[i];
 			DescriptionAttribute descriptionAttribute = Attribute.GetCustomAttribute(fieldInfo, typeof(DescriptionAttribute)) as DescriptionAttribute;
 			if (descriptionAttribute != null)
 			{
 				if (descriptionAttribute.Description == description)
 				{
-					return (Scene)((object)fieldInfo.GetValue(null));
+					return (Scene)fieldInfo.GetValue(null);
 				}
 			}
 			else if (fieldInfo.Name == description)
 			{
-				return (Scene)((object)fieldInfo.GetValue(null));
+				return (Scene)fieldInfo.GetValue(null);
 			}
 		}
 		throw new ArgumentException("Not found.", "description");
@@ -158,7 +155,6 @@ public class SceneManager : Singleton<SceneManager>
 				controller.transform.root.gameObject.SetActive(false);
 			}
 		}
-		yield break;
 	}
 
 	public static IEnumerator Load(int index)
@@ -169,14 +165,13 @@ public class SceneManager : Singleton<SceneManager>
 		{
 			yield return null;
 		}
-		yield break;
 	}
 
 	private void ResetScenes()
 	{
-		foreach (SceneController current in this.controllers.Values)
+		foreach (SceneController controller in this.controllers.Values)
 		{
-			current.ManualReset();
+			controller.ManualReset();
 		}
 	}
 }

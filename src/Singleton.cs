@@ -7,7 +7,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	protected virtual void Awake()
 	{
 		// A duplicate destroys its GameObject and is disabled until the deferred destroy runs.
-		if ((Object)Instance != null && (Object)Instance != this)
+		if (Instance != null && Instance != this)
 		{
 			Object.Destroy(base.gameObject);
 			base.enabled = false;

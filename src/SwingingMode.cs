@@ -127,9 +127,7 @@ public class SwingingMode : PlayerMode
                     // Kinematic is turned off before setting velocity so the upward launch takes
                     // effect. The launch replaces the whole velocity.
                     Chassis.Rigidbody.isKinematic = false;
-                    Vector3 velocity = Chassis.Rigidbody.velocity;
-                    velocity = jumpSpeed * Vector3.up;
-                    Chassis.Rigidbody.velocity = velocity;
+                    Chassis.Rigidbody.velocity = jumpSpeed * Vector3.up;
                 }
                 else
                     yield return null;

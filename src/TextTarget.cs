@@ -84,17 +84,11 @@ public class TextTarget : FloorEntity
 	/// </summary>
 	private System.Collections.IEnumerator Wait()
 	{
-		Vector3 position;
-		float x;
-		Vector3 pivot;
 		do
 		{
 			yield return null;
-			position = chassis.Transform.position;
-			x = position.x;
-			pivot = TriggerPivot;
 		}
-		while (x < pivot.x);
+		while (chassis.Transform.position.x < TriggerPivot.x);
 		Trigger();
 	}
 }

@@ -104,7 +104,6 @@ public class WreckingBallMode : PlayerMode
         {
             PlayerController.SetMode(PlayerModeType.Riding);
         }
-        yield break;
     }
 
     private void HandleJumping()
