@@ -15,7 +15,7 @@ public class Flicker : MonoBehaviour
             float minimumOpacity = Random.Range(0f, 1f);
             float maximumOpacity = Random.Range(minimumOpacity, 1f);
             float speed = Random.Range(.5f, 1.5f);
-            float deltaTime = minimumOpacity;
+            float opacity = minimumOpacity;
 
             // The integer Range excludes the upper bound, giving 0 or 1 and so an even chance of
             // each direction.
@@ -24,7 +24,7 @@ public class Flicker : MonoBehaviour
             if (orientation == 0)
             {
                 orientation = -1f;
-                deltaTime = maximumOpacity;
+                opacity = maximumOpacity;
             }
 
             // A ramp lasts (max - min)/speed seconds and at least one frame. For example, 0.2 to
@@ -33,13 +33,13 @@ public class Flicker : MonoBehaviour
             {
                 do
                 {
-                    material.SetOpacity(deltaTime);
-                    deltaTime += Time.deltaTime * speed * orientation;
+                    material.SetOpacity(opacity);
+                    opacity += Time.deltaTime * speed * orientation;
                     yield return null;
                 }
-                while (orientation == 1 && deltaTime < maximumOpacity);
+                while (orientation == 1 && opacity < maximumOpacity);
             }
-            while (orientation == -1 && deltaTime > minimumOpacity);
+            while (orientation == -1 && opacity > minimumOpacity);
         }
     }
 

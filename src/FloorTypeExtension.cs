@@ -21,13 +21,13 @@ public static class FloorTypeExtension
 			// The int Random.Range excludes its upper value, so this picks from all but the last
 			// candidate; if it matches this type it moves up one, so the choice is always a
 			// different type.
-			int num = Random.Range(0, data.TransitionCandidates.Count - 1);
-			int num2 = data.TransitionCandidates.IndexOf(type);
-			if (num == num2)
+			int index = Random.Range(0, data.TransitionCandidates.Count - 1);
+			int currentIndex = data.TransitionCandidates.IndexOf(type);
+			if (index == currentIndex)
 			{
-				num++;
+				index++;
 			}
-			return data.TransitionCandidates[num];
+			return data.TransitionCandidates[index];
 		}
 		return data.TransitionCandidates.GetRandom(false);
 	}

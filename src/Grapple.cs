@@ -238,14 +238,14 @@ public class Grapple : MonoBehaviour
                 var zonePosition = sphere.transform.position;
                 if (muzzlePosition.IsWithinCircle(zonePosition, sphere.radius))
                 {
-                    var sss = new Vector2(muzzlePosition.x - zonePosition.x, muzzlePosition.y - zonePosition.y);
+                    var muzzleOffset = new Vector2(muzzlePosition.x - zonePosition.x, muzzlePosition.y - zonePosition.y);
                     // Skips zones the muzzle lies up and to the right of along the diagonal. For
                     // example, muzzle (10,5) and zone (12,4) give -2 + 1 = -1, so the zone is
                     // kept. The next check skips zones behind the chassis in x.
-                    if ((sss.x + sss.y) > 0)
+                    if ((muzzleOffset.x + muzzleOffset.y) > 0)
                         continue;
-                    var v3z = this.chassis.Rigidbody.position;
-                    if ((v3z.x - zonePosition.x) > 0)
+                    var chassisPosition = this.chassis.Rigidbody.position;
+                    if ((chassisPosition.x - zonePosition.x) > 0)
                         continue;
 
                     if (Singleton<SoundManager>.Instance != null)
@@ -355,11 +355,11 @@ public class Grapple : MonoBehaviour
             var zonePosition = sphere.transform.position;
             if (muzzlePosition.IsWithinCircle(zonePosition, sphere.radius))
             {
-                var sss = new Vector2(muzzlePosition.x - zonePosition.x, muzzlePosition.y - zonePosition.y);
-                if ((sss.x + sss.y) > 0)
+                var muzzleOffset = new Vector2(muzzlePosition.x - zonePosition.x, muzzlePosition.y - zonePosition.y);
+                if ((muzzleOffset.x + muzzleOffset.y) > 0)
                     continue;
-                var v3z = this.chassis.Rigidbody.position;
-                if ((v3z.x - zonePosition.x) > 0)
+                var chassisPosition = this.chassis.Rigidbody.position;
+                if ((chassisPosition.x - zonePosition.x) > 0)
                     continue;
 
                 selected = hookableZone;

@@ -136,26 +136,26 @@ public class Index
 		return menu.StartCoroutine(slide);
 	}
 
-	private IEnumerator SlideWithoutMoving(Vector3 targetPosition, bool hiding = true)
+	private IEnumerator SlideWithoutMoving(Vector3 targetPosition, bool showing = true)
 	{
 		Material material = background.renderer.material;
 		float meshHeight = background.renderer.bounds.size.y;
 		float distance = 0.0f;
-		float target = 0.0f;
+		float remainingDistance = 0.0f;
 
 		do
 		{
-			if(hiding)
+			if(showing)
 			{
 				// Example: mesh height 10 and 4 units left give offset 0.6 here, or 0.4 in the
 				// other branch. The loop ends once the button is within 3 units of the target.
 				distance = meshHeight - Vector3.Distance(toggleButton.position, targetPosition);
-				target = meshHeight - distance;
+				remainingDistance = meshHeight - distance;
 			}
 			else
 			{
 				distance = Vector3.Distance(toggleButton.position, targetPosition);
-				target = distance;
+				remainingDistance = distance;
 			}
 
 			Vector2 offset = material.mainTextureOffset;
@@ -164,7 +164,7 @@ public class Index
 			material.mainTextureOffset = offset;
 			yield return null;
 		}
-		while(target > 3.0f);
+		while(remainingDistance > 3.0f);
 	}
 
 	public void SetVisible(bool visible)

@@ -57,15 +57,15 @@ public class Kraken : ZoneEntity
 			worldPosition.z = originalPosition.z;
 			transform.position = worldPosition;
 			
-			float deltaTime = 0f;
+			float progress = 0f;
 			
 			do
 			{
 				// Lerp clamps t to 1, so an overshoot on the last frame lands exactly on -0.4. At
 				// speed 1 the slide takes about one second.
-				deltaTime += followingSpeed * Time.deltaTime;
+				progress += followingSpeed * Time.deltaTime;
 				
-				Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, deltaTime);
+				Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, progress);
 				worldPosition = camera.ViewportToWorldPoint(viewportPosition);
 				worldPosition.y = originalPosition.y;
 				worldPosition.z = originalPosition.z;
@@ -73,7 +73,7 @@ public class Kraken : ZoneEntity
 				
 				yield return null;
 			}
-			while(deltaTime < 1f);
+			while(progress < 1f);
 		}
 		else
 		{
@@ -88,13 +88,13 @@ public class Kraken : ZoneEntity
 			worldPosition.z = originalPosition.z;
 			transform.position = worldPosition;
 			
-			float deltaTime = 0f;
+			float progress = 0f;
 			
 			do
 			{
-				deltaTime += firstPassSpeed * Time.deltaTime;
+				progress += firstPassSpeed * Time.deltaTime;
 				
-				Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, deltaTime);
+				Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, progress);
 				worldPosition = camera.ViewportToWorldPoint(viewportPosition);
 				worldPosition.y = originalPosition.y;
 				worldPosition.z = originalPosition.z;
@@ -102,7 +102,7 @@ public class Kraken : ZoneEntity
 				
 				yield return null;
 			}
-			while(deltaTime < 1f);
+			while(progress < 1f);
 		}
 		
 		// Runs only after the slide reaches -0.4, off the left edge of the view.
@@ -128,13 +128,13 @@ public class Kraken : ZoneEntity
 		spriteRoot.transform.SetLocalY(50f);
 		spriteRoot.SetActive(true);
 		
-		float deltaTime = 0f;
+		float progress = 0f;
 		
 		do
 		{
-			deltaTime += firstPassSpeed * Time.deltaTime;
+			progress += firstPassSpeed * Time.deltaTime;
 			
-			Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, deltaTime);
+			Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, progress);
 			worldPosition = camera.ViewportToWorldPoint(viewportPosition);
 			worldPosition.y = originalPosition.y;
 			worldPosition.z = originalPosition.z;
@@ -142,13 +142,13 @@ public class Kraken : ZoneEntity
 			
 			yield return null;
 		}
-		while(deltaTime < 1f);
+		while(progress < 1f);
 		
 		// The flip marks the follow phase for DelayedRelease.
 		spriteRoot.transform.SetLocalScale(-1f, 1f, 1f);
 		spriteRoot.transform.SetLocalY(0f);
 		
-		deltaTime = 0f;
+		progress = 0f;
 		viewportOrigin = viewportDestination;
 		viewportDestination = new Vector3(0.15f, 0f, 0f);
 		
@@ -156,9 +156,9 @@ public class Kraken : ZoneEntity
 		// every frame keeps pace with the camera until Release removes this updater.
 		do
 		{
-			deltaTime += followingSpeed * Time.deltaTime;
+			progress += followingSpeed * Time.deltaTime;
 			
-			Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, deltaTime);
+			Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, progress);
 			worldPosition = camera.ViewportToWorldPoint(viewportPosition);
 			worldPosition.y = originalPosition.y;
 			worldPosition.z = originalPosition.z;

@@ -172,12 +172,12 @@ public class MainMenu : Menu
 
         if (Input.GetMouseButtonDown(0))
         {
-            Ray clickPosition = sliderCamera.Camera.ScreenPointToRay(Input.mousePosition);
+            Ray clickRay = sliderCamera.Camera.ScreenPointToRay(Input.mousePosition);
 
             RaycastHit hit;
             // Clicks that hit nothing within 500 units are ignored; a hit on a non-button object
             // drags the camera instead.
-            if (Physics.Raycast(clickPosition, out hit, 500.0f))
+            if (Physics.Raycast(clickRay, out hit, 500.0f))
             {
                 if (hit.collider.CompareTag(Tag.Button))
                 {

@@ -91,12 +91,12 @@ public class Meteor : Obstacle
     private void CalculateOffset()
     {
         var camera = mainCamera.Camera;
-        var position = camera.WorldToViewportPoint(fallingMeteor.position);
-        var offset = camera.WorldToViewportPoint(new Vector3(fallingMeteor.position.x, fallingMeteor.renderer.bounds.min.y, fallingMeteor.position.z));
+        var pivotViewport = camera.WorldToViewportPoint(fallingMeteor.position);
+        var bottomViewport = camera.WorldToViewportPoint(new Vector3(fallingMeteor.position.x, fallingMeteor.renderer.bounds.min.y, fallingMeteor.position.z));
 
         // Viewport-space distance from the falling meteor's pivot down to the bottom of its
         // renderer bounds, so the start point can be shifted by it.
-        fallingOffset = offset - position;
+        fallingOffset = bottomViewport - pivotViewport;
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ public class Meteor : Obstacle
         fallingMeteor.position = worldPosition;
         fallingMeteor.renderer.enabled = true;
 
-        var deltaTime = 0f;
+        var progress = 0f;
 
         Singleton<SoundManager>.Instance.Play(AudioType.AsteroidFalling, 1);
         
@@ -163,9 +163,9 @@ public class Meteor : Obstacle
         {
             // The lerp factor grows by fallingSpeed per second, so with the default 0.5 the fall
             // lasts about two seconds.
-            deltaTime += fallingSpeed*Time.deltaTime;
+            progress += fallingSpeed*Time.deltaTime;
 
-            var viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, deltaTime);
+            var viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, progress);
 
             worldPosition = camera.ViewportToWorldPoint(viewportPosition);
             worldPosition.z = z;
@@ -174,7 +174,7 @@ public class Meteor : Obstacle
             // The last step can overshoot past 1; Vector3.Lerp clamps the factor, so the final
             // position is the destination.
             yield return null;
-        } while (deltaTime < 1);
+        } while (progress < 1);
 
         fallingMeteor.renderer.enabled = false;
         fallingMeteor.collider.enabled = true;

@@ -20,7 +20,7 @@ public class OdometerDigit : MonoBehaviour
     {
         Vector2[] uv = Mesh.uv;
 
-        float deltaTime = 0.0f;
+        float progress = 0.0f;
         float originalOffset = DefaultUV[0].y - uv[0].y;
         // One digit step in UV offset, so digit 3 sits at about 2.03.
         float targetOffset = targetNumber * 0.675556f;
@@ -29,25 +29,25 @@ public class OdometerDigit : MonoBehaviour
         {
             do
             {
-                deltaTime += Time.deltaTime * 10;
-                UpdateOffset(Mathf.Lerp(originalOffset, 6.5f, deltaTime));
+                progress += Time.deltaTime * 10;
+                UpdateOffset(Mathf.Lerp(originalOffset, 6.5f, progress));
                 yield return null;
             }
-            while (deltaTime < 1.0f);
+            while (progress < 1.0f);
 
             // Restarts from just before the strip start after the wrap.
             originalOffset = -0.22f;
-            deltaTime = 0.0f;
+            progress = 0.0f;
             multiplier = 10.0f;
         }
 
         do
         {
-            deltaTime += Time.deltaTime * multiplier;
-            UpdateOffset(Mathf.Lerp(originalOffset, targetOffset, deltaTime));
+            progress += Time.deltaTime * multiplier;
+            UpdateOffset(Mathf.Lerp(originalOffset, targetOffset, progress));
             yield return null;
         }
-        while (deltaTime < 1.0f);
+        while (progress < 1.0f);
     }
 
     public virtual void Initialize(int index)

@@ -47,8 +47,8 @@ public class PauseMenu : Menu
                 Everyplay.FaceCamStopSession();
         }
 
-        // Time scale is restored first, since pausing presumably froze it and the next scene would
-        // otherwise run stopped.
+        // Time scale is restored first, since pausing froze it and the next scene would otherwise
+        // run stopped.
         Time.timeScale = Settings.DefaultTimeScale;
         gameObject.SetActive(false);
         SceneManager.Activate(SceneType.Menu);

@@ -353,8 +353,8 @@ public abstract class PlayerMode : MonoBehaviour
         float current = PlayerController.CurrentSpeed;
         float acceleration = PlayerController.Acceleration;
         current = Mathf.Lerp(current, target, acceleration * Time.deltaTime);
-        Vector3 position = Vector3.right * current * Time.deltaTime;
-        Chassis.Transform.Translate(position, Space.World);
+        Vector3 translation = Vector3.right * current * Time.deltaTime;
+        Chassis.Transform.Translate(translation, Space.World);
         PlayerController.CurrentSpeed = current;
 
         PlayerController.MoveGun();
@@ -418,14 +418,14 @@ public abstract class PlayerMode : MonoBehaviour
         Vector3 direction = Chassis.CurrentDirection;
         Ray ray = new Ray(Chassis.Transform.position, direction);
         RaycastHit hit;
-        bool down = Physics.Raycast(ray, out hit, 1000f, GroundMask.value);
+        bool groundAhead = Physics.Raycast(ray, out hit, 1000f, GroundMask.value);
         Debug.DrawRay(ray.origin, direction * 100f, Color.red);
         float speed = MaximumRotationSpeed;
         // In the air, rotation speed grows as the ground nears: at 150 or less it is 20, at 225 it
         // is 10, from 300 on (or with no hit) it is 1.
         if (!PlayerController.FrontNearGround && !PlayerFlags.CanRideWalls)
         {
-            if (down)
+            if (groundAhead)
             {
                 float distance = hit.distance - 150f;
                 distance = Mathf.Clamp(distance, 0f, 150f);

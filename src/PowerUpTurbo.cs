@@ -68,15 +68,15 @@ public class PowerUpTurbo : PowerUp {
     private IEnumerator CenterChassis() {
         // Lerp t rises from 0 to 1 over about one second, moving the chassis from its start height
         // to 170.
-        float deltaTime = 0.0f;
+        float progress = 0.0f;
         float y = Chassis.Transform.localPosition.y;
         do {
-            deltaTime += Time.deltaTime;
+            progress += Time.deltaTime;
             // Past one second t would exceed 1, but Mathf.Lerp clamps it, so the last frame lands
             // on 170.
-            Chassis.Transform.SetLocalY(Mathf.Lerp(y, 170.0f, deltaTime));
+            Chassis.Transform.SetLocalY(Mathf.Lerp(y, 170.0f, progress));
             yield return null;
-        } while (deltaTime < 1.0f);
+        } while (progress < 1.0f);
     }
 
     /// <summary>

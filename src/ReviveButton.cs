@@ -21,26 +21,26 @@ public class ReviveButton : Touchable
     /// </summary>
     private IEnumerator WaitForInput()
     {
-        float deltaTime = 0.0f;
+        float elapsed = 0.0f;
 
-        float deltaScale = 1.0f;
+        float scale = 1.0f;
         float multiplier = 0.5f;
         do
         {
-            deltaTime += Time.deltaTime;
-            deltaScale += Time.deltaTime * multiplier;
-            transform.SetLocalScale(deltaScale, deltaScale, 1.0f);
+            elapsed += Time.deltaTime;
+            scale += Time.deltaTime * multiplier;
+            transform.SetLocalScale(scale, scale, 1.0f);
 
-            if (deltaScale > 1.1f || deltaScale < 0.9f)
+            if (scale > 1.1f || scale < 0.9f)
             {
                 // Reverses the pulse direction at either bound; the clamp keeps it from
                 // overshooting further.
                 multiplier *= -1;
-                deltaScale = Mathf.Clamp(deltaScale, 0.9f, 1.1f);
+                scale = Mathf.Clamp(scale, 0.9f, 1.1f);
             }
             yield return null;
         }
-        while (deltaTime < 3.0f);
+        while (elapsed < 3.0f);
 
         gameObject.SetActive(false);
         MasterSceneController.Instance.PlayerController.ShowGameOver();

@@ -132,10 +132,10 @@ public class RollingBarrel : Obstacle
 
                 // Direction from the player's collider to the contact point, flattened to the
                 // screen plane and scaled by 80 to knock the barrel away.
-                var vector = collision.contacts[0].point - collision.collider.transform.position;
+                var direction = collision.contacts[0].point - collision.collider.transform.position;
 
-                vector.z = 0;
-                Rigidbody.velocity = vector * 80;
+                direction.z = 0;
+                Rigidbody.velocity = direction * 80;
 
                 Singleton<SocialController>.Instance.ObstacleCount += 1;
             }
@@ -183,13 +183,13 @@ public class RollingBarrel : Obstacle
 
         // Drawn 10 units in front of its resting depth while it rolls.
         var z = defaultPosition.z - 10;
-        var deltaTime = 0f;
+        var progress = 0f;
 
         do
         {
-            deltaTime += fallingSpeed*Time.deltaTime;
+            progress += fallingSpeed*Time.deltaTime;
 
-            var viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, deltaTime);
+            var viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, progress);
 
             top.SetLocalEulerZ(top.localEulerAngles.z + Time.deltaTime*5);
 
@@ -199,7 +199,7 @@ public class RollingBarrel : Obstacle
             Transform.position = worldPosition;
 
             yield return null;
-        } while (deltaTime < 1);
+        } while (progress < 1);
 
         // Physics takes over only once the scripted descent ends.
         Rigidbody.isKinematic = false;

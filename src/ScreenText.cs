@@ -42,7 +42,7 @@ public class ScreenText : MonoBehaviour
 
 	private IEnumerator Fade()
 	{
-		float deltaTime = 0.0f;
+		float elapsed = 0.0f;
 		ResetOpacity();
 
 		yield return new WaitForSeconds(fadeDelay);
@@ -53,7 +53,7 @@ public class ScreenText : MonoBehaviour
 		{
 			// Opacity drops by 1 per second of elapsed time, so the fade lasts about one second
 			// after fadeDelay.
-			currentOpacity = 1.0f - deltaTime;
+			currentOpacity = 1.0f - elapsed;
 
 			solidMaterial.SetOpacity(currentOpacity);
 			outlineMaterial.SetOpacity(currentOpacity);
@@ -63,7 +63,7 @@ public class ScreenText : MonoBehaviour
 				spriteMaterial.SetOpacity(currentOpacity);
 			}
 
-			deltaTime += Time.deltaTime;
+			elapsed += Time.deltaTime;
 
 			yield return null;
 

@@ -67,7 +67,7 @@ public class ShadowRay : MonoBehaviour
         Ray ray = new Ray(transform.position, rayDirection);
         // Hits come back in no guaranteed order, so the nearest one is picked by hand below.
         RaycastHit[] hits = Physics.RaycastAll(ray, 1500.0f, MasterSceneController.Instance.GroundMask);
-        RaycastHit hitPoint = new RaycastHit();
+        RaycastHit nearestHit = new RaycastHit();
         shadowHit = hits.Length > 0;
 
         if (shadowHit)
@@ -87,14 +87,14 @@ public class ShadowRay : MonoBehaviour
                 if (distance < shortestDistance)
                 {
                     shortestDistance = distance;
-                    hitPoint = hit;
+                    nearestHit = hit;
                 }
             }
 
             // If no hit had the tag, shortestDistance is still float.MaxValue, so the size clamps
             // to the minimum and PlaceShadow returns early on the empty hit.
             playerShadow.ResizeShadow(shortestDistance);
-            playerShadow.PlaceShadow(hitPoint);
+            playerShadow.PlaceShadow(nearestHit);
         }
     }
 }

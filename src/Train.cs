@@ -114,8 +114,8 @@ public class Train : ZoneEntity
 		{
 			// Moves in viewport units, so speed 1 crosses one screen width per second whatever the
 			// camera size.
-			float deltaTime = speed * Time.deltaTime;
-			viewportPosition.x += deltaTime;
+			float step = speed * Time.deltaTime;
+			viewportPosition.x += step;
 
 			worldPosition = camera.ViewportToWorldPoint(viewportPosition);
 			worldPosition.y = originalPosition.y;
@@ -171,10 +171,10 @@ public class Train : ZoneEntity
 
 	private void Update()
 	{
-		float deltaTime = wheelSpeed * Time.deltaTime;
+		float angle = wheelSpeed * Time.deltaTime;
 
 		for(int i = 0; i < wheelRoot.childCount; i++)
-			wheels[i].Rotate(0f, 0f, deltaTime);
+			wheels[i].Rotate(0f, 0f, angle);
 	}
 
 

@@ -93,7 +93,7 @@ public class TrainAngelShield : Destructible
 
 	private IEnumerator Die()
 	{
-		float deltaTime = 0f;
+		float progress = 0f;
 		Color angelColor = angelRenderer.color;
 		crater.enabled = false;
 		legs.enabled = false;
@@ -104,12 +104,12 @@ public class TrainAngelShield : Destructible
 			angel.Translate(Time.deltaTime * 1300f, 0f, 0f);
 			// The alpha drops by 0.75 per second, so the fade lasts about 1.33 s while the angel
 			// slides right at 1300 units per second.
-			deltaTime += 0.75f * Time.deltaTime;
-			angelColor.a = 1f - deltaTime;
+			progress += 0.75f * Time.deltaTime;
+			angelColor.a = 1f - progress;
 			angelRenderer.color = angelColor;
 			yield return null;
 		}
-		while (deltaTime < 1f);
+		while (progress < 1f);
 	}
 
 	public override void Drop()
@@ -147,19 +147,19 @@ public class TrainAngelShield : Destructible
 		Vector3 worldPosition = camera.ViewportToWorldPoint(viewportOrigin);
 		worldPosition.z = z;
 		angel.position = worldPosition;
-		float deltaTime = 0f;
+		float progress = 0f;
 		do
 		{
 			// With fallingSpeed 1 the drop takes about one second; at 2 it takes about half a
 			// second.
-			deltaTime += fallingSpeed * Time.deltaTime;
-			Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, deltaTime);
+			progress += fallingSpeed * Time.deltaTime;
+			Vector3 viewportPosition = Vector3.Lerp(viewportOrigin, viewportDestination, progress);
 			worldPosition = camera.ViewportToWorldPoint(viewportPosition);
 			worldPosition.z = z;
 			angel.position = worldPosition;
 			yield return null;
 		}
-		while (deltaTime < 1f);
+		while (progress < 1f);
 		Vector3 angelPosition = angel.localPosition;
 		angelAnimator.Play(SpriteAnimationType.Impact.GetValue());
 		Singleton<SoundManager>.Instance.Play(AudioType.AngelShieldImpact, 1f);

@@ -180,28 +180,28 @@ public class TrainWagon : MonoBehaviour, IPoolElement<TrainWagonType>
 		// The gate opens 220 units over one second, since the lerp factor is the elapsed time.
 		destination.x += 220f;
 
-		float deltaTime = 0f;
+		float elapsed = 0f;
 
 		Singleton<SoundManager>.Instance.Play(AudioType.GarageOpen, 1f);
 
 		do
 		{
-			deltaTime += Time.deltaTime;
+			elapsed += Time.deltaTime;
 
-			gate.localPosition = Vector3.Lerp(origin, destination, deltaTime);
+			gate.localPosition = Vector3.Lerp(origin, destination, elapsed);
 
 			yield return null;
 		}
-		while(deltaTime < 1f);
+		while(elapsed < 1f);
 
 	}
 
 
 	private void Update()
 	{
-		float deltaTime = train.WheelSpeed * Time.deltaTime;
+		float angle = train.WheelSpeed * Time.deltaTime;
 
 		for(int i = 0; i < wheels.Length; i++)
-			wheels[i].Rotate(0f, 0f, deltaTime);
+			wheels[i].Rotate(0f, 0f, angle);
 	}
 }

@@ -3,12 +3,12 @@ public class TransitionEnd : FloorSegment
 	public override void Activate()
 	{
 		base.Activate();
-		ZoneEntity random = TrackManager.ZoneEntityPool.GetRandom(CurrentKey);
-		if (random != null)
+		ZoneEntity entity = TrackManager.ZoneEntityPool.GetRandom(CurrentKey);
+		if (entity != null)
 		{
-			random.Transform.SetX(base.Transform.position.x);
-			random.CurrentKey = new ZoneFloorPair(TrackManager.CurrentZone, FloorType.TransitionEnd);
-			random.Activate();
+			entity.Transform.SetX(base.Transform.position.x);
+			entity.CurrentKey = new ZoneFloorPair(TrackManager.CurrentZone, FloorType.TransitionEnd);
+			entity.Activate();
 		}
 		// Obstacle and power-up pools are left locked while a power-up is in progress.
 		if (!PlayerFlags.PowerUpOngoing)

@@ -46,7 +46,7 @@ public class WizardSphere
 		Sprite.SetPosition(position.x, position.y, (position.z > 0f) ? 1f : (-1f));
 		// Shrinks the sprite as it moves away from the centre, clamped to 0.4..1; at the full
 		// starting distance the scale is 0.5.
-		float num = Mathf.Clamp(1f - Vector3.Distance(Sprite.localPosition, Vector3.zero) / maximumDistance + 0.5f, 0.4f, 1f);
-		Sprite.localScale = Vector3.one * num;
+		float scale = Mathf.Clamp(1f - Vector3.Distance(Sprite.localPosition, Vector3.zero) / maximumDistance + 0.5f, 0.4f, 1f);
+		Sprite.localScale = Vector3.one * scale;
 	}
 }
