@@ -314,7 +314,7 @@ public static partial class Scenes
 				if (i == 2) fill = Scenery;
 				if (i == 1 && zone == ZoneType.Hell) fill += piece => TrackLoop(piece, rider);
 				if (i == 4 && zone == ZoneType.Underground) fill = piece => Trap(piece, trapWarning);
-				Piece<FloorSegment>(zone + " Straight " + i, floor, zone, FloorType.Straight, 2560f, "Ground", fill);
+				Piece<FloorSegment>(zone + " Straight " + i, floor, zone, FloorType.Straight, 2560f, Tag.Ground, fill);
 			}
 			Piece<RightEdge>(zone + " Right Edge", floor, zone, FloorType.Straight, 2560f);
 			Piece<FallSegment>(zone + " Gap", floor, zone, FloorType.Fall, 400f, null);
@@ -329,7 +329,7 @@ public static partial class Scenes
 				Piece<FallSegment>(zone + " Gap 2", floor, zone, FloorType.Fall, 400f, null);
 			// A transition piece switches the parallax to its zone as the bike passes its marker.
 			for (int i = 0; i < 2; i++)
-				Piece<TransitionEnd>(zone + " Transition End " + i, floor, zone, FloorType.TransitionEnd, 2560f, "Ground",
+				Piece<TransitionEnd>(zone + " Transition End " + i, floor, zone, FloorType.TransitionEnd, 2560f, Tag.Ground,
 					piece => Obj("Parallax Marker", piece, -1900f, 100f).Add<ParallaxTarget>().Set("zoneType", zone));
 		}
 		for (int i = 0; i < 2; i++)

@@ -14,35 +14,35 @@ public class Flare : MonoBehaviour
     {
         while (true)
         {
-            float deltaTime = 0;
+            float progress = 0;
 
             do
             {
-                // SetOpacity inverts its argument, so this ramps alpha up from 0.
-                SetOpacity(1 - deltaTime);
-                deltaTime += Time.deltaTime * speedMultiplier;
+                // Transparency falls from 1, so this ramps alpha up from 0.
+                SetTransparency(1 - progress);
+                progress += Time.deltaTime * speedMultiplier;
                 yield return null;
             }
-            while (deltaTime < 1);
+            while (progress < 1);
 
             yield return null;
-            deltaTime = 0;
+            progress = 0;
 
             do
             {
-                SetOpacity(deltaTime);
-                deltaTime += Time.deltaTime * speedMultiplier;
+                SetTransparency(progress);
+                progress += Time.deltaTime * speedMultiplier;
                 yield return null;
             }
-            while (deltaTime < 1);
+            while (progress < 1);
         }
     }
 
-    private void SetOpacity(float opacity)
+    private void SetTransparency(float transparency)
     {
         var color = GetComponent<SpriteRenderer>().material.color;
-        // Alpha is 1 - opacity, capped below at 0 by the Min.
-        color.a = 1 - Mathf.Min(opacity, 1);
+        // Alpha is 1 - transparency, capped below at 0 by the Min.
+        color.a = 1 - Mathf.Min(transparency, 1);
         GetComponent<SpriteRenderer>().material.color = color;
     }
 

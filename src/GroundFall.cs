@@ -24,8 +24,8 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
 
     private List<Renderer> meshes;
     private List<Vector3> defaultPos;
-    private float timeElapsed;
-    private float timeElapsed2;
+    private float shakeTimeElapsed;
+    private float fallTimeElapsed;
 
     // Use this for initialization
     void Initializer()
@@ -48,9 +48,9 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
         // World y of the bottom edge of the camera's view.
         float destinationY = Camera.main.ViewportToWorldPoint(new Vector3(0f, 0f, 0f)).y;
         
-        while (timeElapsed2 < 3)
+        while (fallTimeElapsed < 3)
         {
-            timeElapsed2 += Time.deltaTime;
+            fallTimeElapsed += Time.deltaTime;
             foreach (Transform child in blocks)
             {
                 // Each frame moves a block part of the way toward a y half its height below the
@@ -63,7 +63,7 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
             yield return null;
         }
         // Resetting the counter lets a later trigger run the fall again.
-        timeElapsed2 = 0;
+        fallTimeElapsed = 0;
     }
    
    
@@ -71,22 +71,22 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
     IEnumerator MovementController()
     {
       
-        while (timeElapsed < duration)
+        while (shakeTimeElapsed < duration)
         {
             // Each half-shake counts the timeGap it waits, so the shake lasts about duration.
-            timeElapsed += timeGap;
+            shakeTimeElapsed += timeGap;
                 ShakeGround(distance);
                 yield return new WaitForSeconds(timeGap);
-                timeElapsed += timeGap;
+                shakeTimeElapsed += timeGap;
                 ShakeGround(distance * -1);
                 yield return new WaitForSeconds(timeGap);
         }
 
         // The fall starts only after the shaking ends.
-        ToggleMovement();
+        StartFall();
 
         
-        timeElapsed = 0;
+        shakeTimeElapsed = 0;
     }
 
     public void Register()
@@ -99,8 +99,8 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
     {
         // A shake or fall still running would move the blocks on after the reset.
         StopAllCoroutines();
-        timeElapsed = 0;
-        timeElapsed2 = 0;
+        shakeTimeElapsed = 0;
+        fallTimeElapsed = 0;
         for (int i = 0; i < blocks.Count; i++)
         {
             blocks[i].localPosition = defaultPos[i];
@@ -132,7 +132,7 @@ public class GroundFall : MonoBehaviour, IResettable, ITriggerable
         Register();
     }
 
-    void ToggleMovement()
+    void StartFall()
     {
         StartCoroutine(MoveGround());
     }

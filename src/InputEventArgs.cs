@@ -14,10 +14,7 @@ public class InputEventArgs : EventArgs
         this.fireOnce = fireOnce;
     }
 
-    /// <summary>
-    /// Hides object.GetType(): the handlers switch on the flag through it.
-    /// </summary>
-    public new InputFlag GetType()
+    public InputFlag GetFlag()
     {
         return flag;
     }

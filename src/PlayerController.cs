@@ -487,9 +487,9 @@ public class PlayerController : MonoBehaviour
         // write flags or speed after the reset.
         StopAllCoroutines();
 
-        foreach (PlayerMode temp in modes)
+        foreach (PlayerMode mode in modes)
         {
-            temp.StopAllCoroutines();
+            mode.StopAllCoroutines();
         }
 
         AnimationLayer = string.Empty;
@@ -548,7 +548,7 @@ public class PlayerController : MonoBehaviour
 
     private void OnInputStarted(object sender, InputEventArgs e)
     {
-        switch (e.GetType())
+        switch (e.GetFlag())
         {
             case InputFlag.Jump:
                 // A touch that lands on a GUI element is spent on that element and never reaches
@@ -583,7 +583,7 @@ public class PlayerController : MonoBehaviour
         // the held state.
         if (PlayerFlags.CanReceiveInput)
         {
-            switch (e.GetType())
+            switch (e.GetFlag())
             {
                 case InputFlag.Jump:
                     PlayerFlags.PressingJump = false;
@@ -595,15 +595,15 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    private void PlaceWheel(string child, Transform animation, Transform transform, ref Transform graphics, bool visible = true)
+    private void PlaceWheel(string child, Transform animation, Transform template, ref Transform graphics, bool visible = true)
     {
-        Transform dummy = animation.FindChildByName(child);
+        Transform bone = animation.FindChildByName(child);
 
         // Copies the wheel, keeping its world position, under the named bone. The template stays
         // where it was.
-        graphics = Instantiate(transform) as Transform;
-        graphics.parent = dummy;
-        graphics.position = transform.position;
+        graphics = Instantiate(template) as Transform;
+        graphics.parent = bone;
+        graphics.position = template.position;
         graphics.renderer.enabled = visible;
     }
 
@@ -838,7 +838,7 @@ public class PlayerController : MonoBehaviour
 
         if (Physics.Raycast(ray, out hitPoint, 500.0f))
         {
-            if (hitPoint.collider.tag == "Touchable")
+            if (hitPoint.collider.tag == Tag.Touchable)
             {
                 Touchable touchable = hitPoint.collider.GetComponent<Touchable>();
                 touchable.Touch();
@@ -862,7 +862,7 @@ public class PlayerController : MonoBehaviour
         // component, or Touch throws.
         if (Physics.Raycast(ray, out hitPoint, 500.0f))
         {
-            if (hitPoint.collider.tag == "Touchable")
+            if (hitPoint.collider.tag == Tag.Touchable)
             {
                 Touchable touchable = hitPoint.collider.GetComponent<Touchable>();
                 touchable.Touch();
